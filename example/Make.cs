@@ -1,5 +1,6 @@
 // Helpers that keep the scene builders short: objects, UI elements, art placeholders, prefabs.
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -67,6 +68,18 @@ public static class Make
             p.down.AddListener(down);
             p.up.AddListener(up);
         });
+
+    /// <summary>Sets a serialized field by name, private ones too, as the inspector does.</summary>
+    public static T Set<T>(this T target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+            {
+                f.SetValue(target, value);
+                return target;
+            }
+        throw new ArgumentException(target.GetType().Name + " has no field " + field);
+    }
 
     public static Sprite Sprite(string name) => new Sprite { name = name };
 
