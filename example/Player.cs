@@ -173,7 +173,8 @@ public static class Player
             text.AppendLine(" (inactive)");
             return;
         }
-        text.Append(" ").Append(((Vector2)go.transform.position).ToString());
+        Vector3 position = go.transform.position;
+        text.Append(" ").Append(position.z == 0 ? ((Vector2)position).ToString() : position.ToString());
         if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI label)
             text.Append(" text=\"").Append(label.text.Replace("\n", "\\n")).Append('"');
         if (go.GetComponent<Image>() is Image image)
