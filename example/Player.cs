@@ -185,6 +185,8 @@ public static class Player
         }
         if (go.GetComponent<Button>() is Button button)
             text.Append(button.enabled ? " button=on" : " button=off");
+        if (go.transform.localScale != Vector3.one)
+            text.Append(" scale=").Append(go.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
         if (go.GetComponent<UnityArmatureComponent>() is UnityArmatureComponent armature && armature.animation.lastAnimationName != "")
             text.Append(" anim=").Append(armature.animation.lastAnimationName);
         text.AppendLine();
