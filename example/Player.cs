@@ -174,6 +174,10 @@ public static class Player
             return;
         }
         text.Append(" ").Append(((Vector2)go.transform.position).ToString());
+        if (go.transform.localScale.x != 1)
+            text.Append(" scale=").Append(go.transform.localScale.x.ToString("0.###", CultureInfo.InvariantCulture));
+        if (go.GetComponent<Graphic>() is Graphic graphic && graphic.color.a != 1)
+            text.Append(" alpha=").Append(graphic.color.a.ToString("0.###", CultureInfo.InvariantCulture));
         if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI label)
             text.Append(" text=\"").Append(label.text.Replace("\n", "\\n")).Append('"');
         if (go.GetComponent<Image>() is Image image)

@@ -26,7 +26,7 @@ namespace DragonBones
     public class Animation
     {
         /// <summary>Seconds a blank clip lasts.</summary>
-        public const float ClipLength = 0.5f;
+        public const float ClipLength = 1f;
 
         AnimationState last;
 
