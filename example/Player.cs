@@ -175,6 +175,10 @@ public static class Player
         }
         Vector3 position = go.transform.position;
         text.Append(" ").Append(position.z == 0 ? ((Vector2)position).ToString() : position.ToString());
+        if (go.transform.localScale != Vector3.one)
+            text.Append(" scale=").Append(go.transform.localScale.x.ToString("0.###", CultureInfo.InvariantCulture));
+        if (go.GetComponent<Graphic>() is Graphic graphic && graphic.color.a != 1)
+            text.Append(" alpha=").Append(graphic.color.a.ToString("0.###", CultureInfo.InvariantCulture));
         if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI label)
             text.Append(" text=\"").Append(label.text.Replace("\n", "\\n")).Append('"');
         if (go.GetComponent<Image>() is Image image)
@@ -186,8 +190,6 @@ public static class Player
         }
         if (go.GetComponent<Button>() is Button button)
             text.Append(button.enabled ? " button=on" : " button=off");
-        if (go.transform.localScale != Vector3.one)
-            text.Append(" scale=").Append(go.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
         if (go.GetComponent<UnityArmatureComponent>() is UnityArmatureComponent armature && armature.animation.lastAnimationName != "")
             text.Append(" anim=").Append(armature.animation.lastAnimationName);
         text.AppendLine();
