@@ -177,19 +177,19 @@ public class PlayerShooting : MonoBehaviour
                     break;
                 //shotgun
                 case 2:
-                    guns[i] = new Gun(8, PlayerPrefs.GetInt("gun1damage") + (int)(PlayerPrefs.GetInt("gun1damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
+                    guns[i] = new Gun(8, PlayerPrefs.GetInt("gun2damage") + (int)(PlayerPrefs.GetInt("gun2damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
                     break;
                 //rifle
                 case 3:
-                    guns[i] = new Gun(15, PlayerPrefs.GetInt("gun1damage") + (int)(PlayerPrefs.GetInt("gun1damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
+                    guns[i] = new Gun(15, PlayerPrefs.GetInt("gun3damage") + (int)(PlayerPrefs.GetInt("gun3damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
                     break;
                 //heavyMachineGun
                 case 4:
-                    guns[i] = new Gun(15, PlayerPrefs.GetInt("gun1damage") + (int)(PlayerPrefs.GetInt("gun1damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
+                    guns[i] = new Gun(15, PlayerPrefs.GetInt("gun4damage") + (int)(PlayerPrefs.GetInt("gun4damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
                     break;
                 //minigun
                 case 5:
-                    guns[i] = new Gun(8, PlayerPrefs.GetInt("gun1damage") + (int)(PlayerPrefs.GetInt("gun1damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
+                    guns[i] = new Gun(8, PlayerPrefs.GetInt("gun5damage") + (int)(PlayerPrefs.GetInt("gun5damage") * (PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") * 0.01f)), 1);
                     break;
                 case 6:
                     // Melee has range 2 and burst 0; its damage is the hero's melee stat plus 10.

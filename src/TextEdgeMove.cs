@@ -196,15 +196,15 @@ public class TextEdgeMove : MonoBehaviour
         gunMagSizes.Add(36);
 
         //GUN DAMAGE INCREA
-        gunDamageInrements.Add(4);
+        gunDamageInrements.Add(7);
         gunDamageInrements.Add(2);
         gunDamageInrements.Add(2);
         gunDamageInrements.Add(7);
         gunDamageInrements.Add(1);
         //GUN AMMMOMO INCREA
-        gunAmmoInrements.Add(3);
-        gunAmmoInrements.Add(2);
         gunAmmoInrements.Add(5);
+        gunAmmoInrements.Add(4);
+        gunAmmoInrements.Add(10);
         gunAmmoInrements.Add(2);
         gunAmmoInrements.Add(18);
     }

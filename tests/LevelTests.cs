@@ -211,6 +211,19 @@ public class LevelTests
         }
     }
 
+    // Rule under shooting: each gun hits with its own saved damage plus the hero's attack percent, truncated
+    // (80 + 15 % of 80, which in floats is 11.99, so 91).
+    [Fact]
+    public void EachGunHitsWithItsOwnSavedDamage()
+    {
+        using var run = Start(3, more: Bought("gun4"));
+        FaceThreeBiters(run);
+        run.Do("click gun4");
+        var before = Zombies.ToDictionary(z => z, z => z.health);
+        run.Do("press F", "wait 0.1");
+        Assert.Equal(91f, Zombies.Max(z => before[z] - z.health));
+    }
+
     // Job: a zombie at 0 health dies: kill count, coins and drops, death clip, fade.
     [Fact]
     public void AZombieShotDeadCountsDropsCoinsPlaysItsDeathAndFades()

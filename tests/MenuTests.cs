@@ -310,7 +310,13 @@ public class MenuTests
         Assert.Equal(18, Pref("hero1armor"));
         Assert.Equal(175, X("armorPlus"), 2);
 
-        run.Do("click weaponsTab", "click semiAuto", "wait 0.1");
-        Assert.Equal(new[] { "+7", "+2" }, new[] { "damagePlus", "maxAmmoPlus" }.Select(Text));
+        // Each gun's labels show what its upgrade (case 11) adds to damage and max ammo.
+        string[] damage = { "+7", "+2", "+2", "+7", "+1" }, ammo = { "+5", "+4", "+10", "+2", "+18" };
+        run.Do("click weaponsTab");
+        for (int i = 0; i < 5; i++)
+        {
+            run.Do("click " + new[] { "pistol", "shotgun", "rifle", "semiAuto", "minigun" }[i], "wait 0.1");
+            Assert.Equal(new[] { damage[i], ammo[i] }, new[] { "damagePlus", "maxAmmoPlus" }.Select(Text));
+        }
     }
 }
