@@ -65,16 +65,19 @@ static class LevelRun
         return printed;
     }
 
-    /// <summary>Holds the keys that walk the player to spot() frame by frame, until there or blocked; onFrame sees each frame's print.</summary>
+    /// <summary>Holds the keys that walk the player to spot() frame by frame, until there or stuck for 0.5 s; onFrame sees each frame's print.</summary>
     public static void WalkTo(this GameRun run, Func<Vector2> spot, Action<string> onFrame = null, double seconds = 12)
     {
         string[] keys = { "D", "A", "W", "S" };
-        for (int n = 0; n < seconds * 60; n++)
+        Vector2 last = Vector2.zero;
+        for (int n = 0, stuck = 0; n < seconds * 60 && stuck < 30; n++)
         {
             Vector2 d = spot() - PlayerAt;
             bool[] go = { d.x > 0.06f, d.x < -0.06f, d.y > 0.06f, d.y < -0.06f };
             if (!go.Contains(true))
                 break;
+            stuck = d == last ? stuck + 1 : 0;
+            last = d;
             for (int k = 0; k < 4; k++)
                 run.Do((go[k] ? "hold " : "release ") + keys[k]);
             string printed = run.Do("wait 0.017");
@@ -82,5 +85,12 @@ static class LevelRun
         }
         foreach (string k in keys)
             run.Do("release " + k);
+    }
+
+    /// <summary>Walks level with a map object, side (1.5 or -1.5) beside it, faces it and runs the commands.</summary>
+    public static string Beside(this GameRun run, MapObjectController target, float side, params string[] commands)
+    {
+        run.WalkTo(() => (Vector2)target.transform.position + new Vector2(side, 0));
+        return run.Do(side < 0 ? "press D" : "press A") + run.Do(commands);
     }
 }
