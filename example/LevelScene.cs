@@ -18,16 +18,6 @@ public static partial class Scenes
     /// <summary>Map units a world unit.</summary>
     const float Px = 128;
 
-    /// <summary>Goes on from the loading scene to the level as the menu's Play does, through LoadingScript.</summary>
-    public static void EnterLevel()
-    {
-        while (Engine.ActiveScene != Menu)
-            Engine.Frame();
-        LoadingScript.i.LoadScene(Level);
-        while (Engine.ActiveScene != Level)
-            Engine.Frame();
-    }
-
     static void BuildLevel()
     {
         GameObject gm = Make.Object("GM");

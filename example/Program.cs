@@ -1,6 +1,5 @@
 // Starts the game at the loading scene (or, with the argument "joysticks", at the joystick
-// scene; with "level", at the level, through the menu as its Play does) and runs one command a
-// line from standard input until quit or the end of the input.
+// scene) and runs one command a line from standard input until quit or the end of the input.
 using System;
 
 public static class Program
@@ -8,8 +7,6 @@ public static class Program
     public static int Main(string[] args)
     {
         Player.Start(args.Length > 0 && args[0] == "joysticks" ? Scenes.Joysticks : Scenes.Loading);
-        if (args.Length > 0 && args[0] == "level")
-            Scenes.EnterLevel();
         string line;
         while (!Player.Quitting && (line = Console.ReadLine()) != null)
         {

@@ -125,11 +125,12 @@ public class LevelItemsTests
     public void DynamiteShowsItsBarAndExplodesOnTheThirdHitHurtingWhatIsNear()
     {
         using var run = Start(3, more: Bought());
-        MapObjectController barrel = MapObjects.Where(m => m.objectType == 0).OrderBy(Away).First();
-        // From the other side if something else took the first swing.
-        run.Beside(barrel, 1.5f, "press Space", "wait 0.4");
-        if (barrel.health == 100)
-            run.Beside(barrel, -1.5f, "press Space", "wait 0.4");
+        // One barrel stands just right of the hero, with no other crate in the knife's reach.
+        MapObjectController barrel = MapObjects.First(m => m.objectType == 0);
+        foreach (MapObjectController other in MapObjects.Where(m => m != barrel))
+            other.gameObject.SetActive(false);
+        barrel.transform.position = PlayerAt + new Vector2(1.5f, 0);
+        run.Do("press D", "press Space", "wait 0.4");
         Assert.Equal(60, barrel.health);
         Image fill = barrel.healtBar.transform.GetChild(0).GetChild(0).GetComponent<Image>();
         Assert.Equal(0.6f, fill.fillAmount, 3);

@@ -45,6 +45,16 @@ static class LevelRun
         PlayerPrefs.SetInt("hero1healt", 100000);
     };
 
+    /// <summary>Goes on from the loading scene to the level as the menu's Play does, through LoadingScript.</summary>
+    public static void EnterLevel()
+    {
+        while (Engine.ActiveScene != Scenes.Menu)
+            Engine.Frame();
+        LoadingScript.i.LoadScene(Scenes.Level);
+        while (Engine.ActiveScene != Scenes.Level)
+            Engine.Frame();
+    }
+
     public static GameController Control => GameObject.Find("GM").GetComponent<GameController>();
     public static PlayerMovement Hero => Control.player.GetComponent<PlayerMovement>();
     public static Vector2 PlayerAt => Hero.transform.position;

@@ -273,7 +273,7 @@ public class LevelTests
     public void PauseShowsTheMissionTogglesMusicAndLeavesThroughTheLoadingScene()
     {
         using var run = new GameRun(Scenes.Loading, () => Seed(4, 0, "easy"));
-        Scenes.EnterLevel();
+        EnterLevel();
         GameController c = Control;
         run.Do("wait 2.1", "press Escape", "wait 0.6");
         Assert.True(c.gamePaused);
@@ -301,7 +301,7 @@ public class LevelTests
 
         Assert.Equal("scene 0 loaded\nscene 2 loaded\n", string.Join("", run.Do("click restart", "wait 1.8").Split('\n').Where(l => l.StartsWith("scene")).Select(l => l + "\n")));
         Assert.Contains("scene 1 loaded", run.Do("click menu", "wait 1.8"));
-        Scenes.EnterLevel();
+        EnterLevel();
         Assert.Contains("scene 1 loaded", run.Do("click continue", "wait 1.8"));
     }
 

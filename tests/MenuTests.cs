@@ -86,8 +86,8 @@ public class MenuTests
             Vector3 local = spots[i] - area;
             Assert.InRange(local.x, -450, 450);
             Assert.InRange(local.y, -250, 250);
-            Assert.Equal(local.x, PlayerPrefs.GetFloat("mission" + (i + 1) + "x"), 2);
-            Assert.Equal(local.y, PlayerPrefs.GetFloat("mission" + (i + 1) + "y"), 2);
+            Assert.Equal(local.x, PlayerPrefs.GetFloat("mission" + (i + 1) + "x"), 0.01);
+            Assert.Equal(local.y, PlayerPrefs.GetFloat("mission" + (i + 1) + "y"), 0.01);
             Assert.Equal("EASY\nMission#1", Label(i + 1));
             for (int j = 0; j < i; j++)
                 Assert.True(Vector2.Distance(spots[i], spots[j]) > 2);
