@@ -148,12 +148,15 @@ public static class Player
             foreach (GameObject root in Engine.Roots.Where(r => r.name != "[DOTween]"))
                 Show(root, 0, text);
         }
-        else if (Engine.Roots.Select(r => Find(r, name)).FirstOrDefault(f => f != null) is GameObject found)
+        else if (Named(name) is GameObject found)
             Show(found, 0, text);
         else
             text.AppendLine("nothing named " + name);
         return text.ToString();
     }
+
+    /// <summary>The first object of the scene with that name, active or not.</summary>
+    public static GameObject Named(string name) => Engine.Roots.Select(r => Find(r, name)).FirstOrDefault(f => f != null);
 
     static GameObject Find(GameObject go, string name)
     {

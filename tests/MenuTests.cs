@@ -27,18 +27,7 @@ public class MenuTests
         run.Do("wait 1.6");
     }
 
-    /// <summary>The named object, active or not.</summary>
-    static GameObject Get(string name) => Engine.Roots.Select(r => Under(r, name)).First(f => f != null);
-
-    static GameObject Under(GameObject go, string name)
-    {
-        if (go.name == name)
-            return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-            if (Under(go.transform.GetChild(i).gameObject, name) is GameObject found)
-                return found;
-        return null;
-    }
+    static GameObject Get(string name) => Player.Named(name);
 
     static string Text(string name) => Get(name).GetComponent<TextMeshProUGUI>().text;
     static string Sprite(string name) => Get(name).GetComponent<Image>().sprite.name;
@@ -76,7 +65,7 @@ public class MenuTests
     {
         using var run = new GameRun();
         run.Do("wait 1.3");
-        Assert.DoesNotContain(Engine.Roots, r => Under(r, "mission1(Clone)") != null);
+        Assert.Null(Player.Named("mission1(Clone)"));
         run.Do("wait 0.3");
         string Label(int i) => Get("mission" + i + "(Clone)").transform.GetChild(0).GetComponent<TextMeshProUGUI>().text;
         Vector3 area = Get("missionArea").transform.position;
