@@ -89,7 +89,7 @@ public static class Player
     {
         GameObject go = GameObject.Find(name);
         Button button = go == null ? null : go.GetComponent<Button>();
-        if (button == null)
+        if (button == null || !OnScreen(go.transform))
             Engine.Out.WriteLine("no button " + name + " on screen");
         else if (!button.enabled)
             Engine.Out.WriteLine(name + " is disabled");
@@ -97,12 +97,22 @@ public static class Player
             button.onClick.Invoke();
     }
 
+    /// <summary>Within the screen's pixels and not scaled away, where a finger can reach it.</summary>
+    static bool OnScreen(Transform t)
+    {
+        Vector3 p = t.position;
+        for (; t != null; t = t.parent)
+            if (t.localScale.x == 0 || t.localScale.y == 0)
+                return false;
+        return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+    }
+
     /// <summary>Pointer down or up on a control that acts on press and release.</summary>
     static void Pointer(string name, bool down)
     {
         GameObject go = GameObject.Find(name);
         PointerTrigger trigger = go == null ? null : go.GetComponent<PointerTrigger>();
-        if (trigger == null)
+        if (trigger == null || !OnScreen(go.transform))
             Engine.Out.WriteLine("no press control " + name + " on screen");
         else
             (down ? trigger.down : trigger.up).Invoke();

@@ -74,7 +74,7 @@ public class LevelTests
         Assert.InRange(x, -10.5f, -10);
 
         // With the music off the footsteps stay silent.
-        run.Do("release A", "wait 0.1", "click settings", "click music", "click resume", "hold D", "wait 0.5");
+        run.Do("release A", "wait 0.1", "click settings", "wait 0.6", "click music", "click resume", "hold D", "wait 0.5");
         Assert.True(PlayerAt.x > x + 2);
         Assert.Equal(0, steps.volume);
     }
@@ -292,17 +292,19 @@ public class LevelTests
         Assert.False(c.gamePaused);
         Assert.Equal((0, 0f, 0f), (c.gameUiPhase, c.pauseScreen.transform.localScale.x, c.bgFade.color.a));
 
-        run.Do("click settings", "click music", "wait 0.1");
+        run.Do("click settings", "wait 0.6", "click music", "wait 0.1");
         Assert.Equal((0, "musicOff"), (PlayerPrefs.GetInt("music"), GameObject.Find("musicIcon").GetComponent<UnityEngine.UI.Image>().sprite.name));
         Assert.DoesNotContain("sound:", run.Do("click resume", "wait 1"));
         Assert.False(c.gamePaused);
         run.Do("focus off");
         Assert.True(c.gamePaused);
 
-        Assert.Equal("scene 0 loaded\nscene 2 loaded\n", string.Join("", run.Do("click restart", "wait 1.8").Split('\n').Where(l => l.StartsWith("scene")).Select(l => l + "\n")));
-        Assert.Contains("scene 1 loaded", run.Do("click menu", "wait 1.8"));
+        Assert.Equal("scene 0 loaded\nscene 2 loaded\n", string.Join("", run.Do("wait 0.6", "click restart", "wait 1.8").Split('\n').Where(l => l.StartsWith("scene")).Select(l => l + "\n")));
+        Assert.Contains("scene 1 loaded", run.Do("press Escape", "wait 0.6", "click menu", "wait 1.8"));
+        // Once the level is over, the result panel's continue leaves for the menu.
         EnterLevel();
-        Assert.Contains("scene 1 loaded", run.Do("click continue", "wait 1.8"));
+        Hero.health = 0;
+        Assert.Contains("scene 1 loaded", run.Do("wait 1.8", "click continue", "wait 1.8"));
     }
 
     // Job: draw order follows height every frame through ObjectSort; shots shake the screen.

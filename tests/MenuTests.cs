@@ -138,7 +138,7 @@ public class MenuTests
     public void HeroPurchasesTakeCoinsAndGreyWhenShort()
     {
         using GameRun run = Launch(() => PlayerPrefs.SetInt("coins", 6600));
-        run.Do("click upgrade", "wait 0.1", "click heroUpgrade", "click attackUp", "click healthUp", "click speedUp", "click armorUp");
+        run.Do("click upgrade", "wait 0.6", "click heroUpgrade", "click attackUp", "click healthUp", "click speedUp", "click armorUp");
         Assert.Equal(new[] { 24, 12, 18, 130, 300, 18, 3000 },
             new[] { "hero1melee", "hero1attackSpeed", "hero1attack", "hero1healt", "hero1speed", "hero1armor", "coins" }.Select(Pref));
         Assert.Equal("LEVEL\n2", Text("heroLevel"));
@@ -160,7 +160,7 @@ public class MenuTests
     public void GunsShowStatsBuyAmmoUnlockAndUpgrade()
     {
         using GameRun run = Launch(() => { PlayerPrefs.SetInt("coins", 13200); PlayerPrefs.SetInt("gun1ammo", 5); });
-        run.Do("click upgrade", "click weaponsTab");
+        run.Do("click upgrade", "wait 0.6", "click weaponsTab");
         string[] gun = { "pistol", "shotgun", "rifle", "semiAuto", "minigun" };
         string[] name = { "PISTOL", "SHOTGUN", "ASSAULT RIFLE", "SEMI-AUTO RIFLE", "MINIGUN" };
         string[] cost = { "750", "3000", "6000", "9000", "13000" }, damage = { "25", "8", "8", "80", "4" }, ammo = { "20", "12", "30", "8", "108" };
@@ -193,7 +193,7 @@ public class MenuTests
     public void AmmoPastTheMaxTopsUpForFree()
     {
         using GameRun run = Launch(() => { PlayerPrefs.SetInt("coins", 200); PlayerPrefs.SetInt("gun1ammo", 18); });
-        run.Do("click upgrade", "click weaponsTab", "click buyAmmo");
+        run.Do("click upgrade", "wait 0.6", "click weaponsTab", "click buyAmmo");
         Assert.Equal(20, Pref("gun1ammo"));
         Assert.Equal(200, Pref("coins"));
     }
@@ -266,14 +266,14 @@ public class MenuTests
     public void BackKeyStepsBackAndQuitsAtTheMainScreen()
     {
         using GameRun run = Launch();
-        run.Do("click upgrade", "click heroNext", "click settings", "press Escape");
+        run.Do("click upgrade", "wait 0.6", "click heroNext", "click settings", "press Escape");
         Assert.Equal(1, Menu.menuState);
         run.Do("press Escape");
         Assert.Equal(0, Menu.menuState);
         Assert.Equal(0, Pref("currHero"));
         Assert.False(Shown("upgradeBG"));
 
-        run.Do("click settings", "click help", "press Escape");
+        run.Do("click settings", "wait 0.6", "click help", "press Escape");
         Assert.Equal(3, Menu.menuState);
         run.Do("press Escape", "click mission1(Clone)", "press Escape");
         Assert.Equal(0, Menu.menuState);
