@@ -25,12 +25,12 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>A joystick: its touch area, a 200-pixel background and a handle inside it.</summary>
-    public static T Joystick<T>(string name, Transform canvas, float x, float y) where T : Joystick
+    /// <summary>A joystick: its touch area (600 x 400 by default), a square background (200) and a handle inside it.</summary>
+    static T Joystick<T>(string name, Transform canvas, float x, float y, float width = 600, float height = 400, float size = 200) where T : Joystick
     {
-        GameObject area = Make.Ui(name, canvas, x, y, 600, 400);
+        GameObject area = Make.Ui(name, canvas, x, y, width, height);
         GameObject background = Make.Image(name + "Background", area.transform, "joystickBackground").gameObject;
-        ((RectTransform)background.transform).sizeDelta = new Vector2(200, 200);
+        ((RectTransform)background.transform).sizeDelta = new Vector2(size, size);
         GameObject handle = Make.Image(name + "Handle", background.transform, "joystickHandle").gameObject;
         return area.With<T>(j => j.Set("background", background.transform).Set("handle", handle.transform));
     }

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using DragonBones;
 using TMPro;
 using UnityEngine;
@@ -21,9 +20,7 @@ public static partial class Scenes
     static void BuildLevel()
     {
         GameObject gm = Make.Object("GM");
-        var audio = Make.Object("AudioManager").With<AudioSource>().gameObject.With<AudioManager>();
-        foreach (FieldInfo f in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
-            f.SetValue(audio, Make.Clip(f.Name));
+        BuildAudioManager();
         GameObject footsteps = Make.Object("footsteps").With<AudioSource>(s => s.volume = 0).gameObject;
         GameObject healthBars = Make.Ui("HealthBars", null, 0, 0, 1, 1);
         GameObject barPrefab = Make.Prefab(Bar("healthBar", null));
@@ -147,11 +144,7 @@ public static partial class Scenes
         cooldownImage.fillAmount = 0;
         Make.Image("cooldownFill", cooldownImage.transform, "cooldownFill", 0, 0, true).fillAmount = 0;
         var cooldown = cooldownImage.gameObject.With<GrenadeCooldown>();
-        GameObject stick = Make.Ui("joystick", hud, -660, -240, 400, 400);
-        var background = (RectTransform)Make.Image("background", stick.transform, "joystickBase").transform;
-        background.sizeDelta = new Vector2(400, 400);
-        var handle = (RectTransform)Make.Image("handle", background, "joystickHandle").transform;
-        var joystick = stick.With<FixedJoystick>().Set("background", background).Set("handle", handle);
+        var joystick = Joystick<FixedJoystick>("joystick", hud, -660, -240, 400, 400, 400);
         Tap("settings", hud, 1, 880, 460);
 
         Image fade = Make.Image("fade", hud, "fade");

@@ -1,6 +1,5 @@
 // Scene 1: the menu. GM is built first, so MenuController.Awake (which wipes the saved values once
 // per install and seeds them) runs before the labels' SetLocalizedText.Awake stores the language.
-using System.Reflection;
 using DragonBones;
 using TMPro;
 using UnityEngine;
@@ -14,12 +13,7 @@ public static partial class Scenes
     static void BuildMenu()
     {
         MenuController gm = Make.Object("GM").With<MenuController>();
-        GameObject sound = Make.Object("AudioManager");
-        sound.With<AudioSource>();
-        AudioManager audio = sound.With<AudioManager>();
-        foreach (FieldInfo f in typeof(AudioManager).GetFields())
-            if (f.FieldType == typeof(AudioClip))
-                f.SetValue(audio, Make.Clip(f.Name));
+        BuildAudioManager();
 
         gm.greyButton = Make.Sprite("grey");
         gm.yellowButton = Make.Sprite("yellow");

@@ -87,14 +87,22 @@ public static class Player
     /// <summary>A tap on a Button runs its onClick, unless the Button or its object is disabled.</summary>
     static void Click(string name)
     {
-        GameObject go = GameObject.Find(name);
-        Button button = go == null ? null : go.GetComponent<Button>();
-        if (button == null || !OnScreen(go.transform))
-            Engine.Out.WriteLine("no button " + name + " on screen");
-        else if (!button.enabled)
+        Button button = Reach<Button>(name, "button");
+        if (button != null && !button.enabled)
             Engine.Out.WriteLine(name + " is disabled");
         else
-            button.onClick.Invoke();
+            button?.onClick.Invoke();
+    }
+
+    /// <summary>The control's T where a finger can reach it; else says so and gives null.</summary>
+    static T Reach<T>(string name, string what) where T : Component
+    {
+        GameObject go = GameObject.Find(name);
+        T control = go == null ? null : go.GetComponent<T>();
+        if (control != null && OnScreen(go.transform))
+            return control;
+        Engine.Out.WriteLine("no " + what + " " + name + " on screen");
+        return null;
     }
 
     /// <summary>Within the screen's pixels and not scaled away, where a finger can reach it.</summary>
@@ -110,11 +118,8 @@ public static class Player
     /// <summary>Pointer down or up on a control that acts on press and release.</summary>
     static void Pointer(string name, bool down)
     {
-        GameObject go = GameObject.Find(name);
-        PointerTrigger trigger = go == null ? null : go.GetComponent<PointerTrigger>();
-        if (trigger == null || !OnScreen(go.transform))
-            Engine.Out.WriteLine("no press control " + name + " on screen");
-        else
+        PointerTrigger trigger = Reach<PointerTrigger>(name, "press control");
+        if (trigger != null)
             (down ? trigger.down : trigger.up).Invoke();
     }
 

@@ -1,5 +1,7 @@
 // The scenes the game's scripts run in, built in code in the Unity editor's place. Each holds the
 // objects and fields its scripts read, and the children they index.
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -16,6 +18,14 @@ public static partial class Scenes
         Engine.layerNames[5] = "UI";
         Engine.layerNames[8] = "Barricade";
         Engine.layerNames[9] = "Enemies";
+    }
+
+    /// <summary>The AudioManager object: its AudioSource and every clip as a blank placeholder.</summary>
+    static void BuildAudioManager()
+    {
+        AudioManager audio = Make.Object("AudioManager").With<AudioSource>().gameObject.With<AudioManager>();
+        foreach (FieldInfo f in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(audio, Make.Clip(f.Name));
     }
 
     /// <summary>Scene 0: the loading screen, which goes on to the menu.</summary>

@@ -86,24 +86,22 @@ namespace DG.Tweening
             return DOTweenRunner.Run(target, duration, k => target.localScale = Lerp(from, new Vector3(endValue, endValue, endValue), k));
         }
 
+        /// <summary>Moves the alpha of the colour that get and set reach.</summary>
+        static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            float from = get().a;
+            return DOTweenRunner.Run(target, duration, k => set(WithAlpha(get(), Lerp(from, endValue, k))));
+        }
+
         /// <summary>Image and TextMesh Pro text.</summary>
-        public static Tweener DOFade(this Graphic target, float endValue, float duration)
-        {
-            Color from = target.color;
-            return DOTweenRunner.Run(target, duration, k => target.color = WithAlpha(target.color, Lerp(from.a, endValue, k)));
-        }
+        public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
+            Fade(target, () => target.color, c => target.color = c, endValue, duration);
 
-        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
-        {
-            Color from = target.color;
-            return DOTweenRunner.Run(target, duration, k => target.color = WithAlpha(target.color, Lerp(from.a, endValue, k)));
-        }
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) =>
+            Fade(target, () => target.color, c => target.color = c, endValue, duration);
 
-        public static Tweener DOFade(this Material target, float endValue, float duration)
-        {
-            Color from = target.color;
-            return DOTweenRunner.Run(target, duration, k => target.color = WithAlpha(target.color, Lerp(from.a, endValue, k)));
-        }
+        public static Tweener DOFade(this Material target, float endValue, float duration) =>
+            Fade(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tweener DOColor(this TextMeshProUGUI target, Color endValue, float duration)
         {

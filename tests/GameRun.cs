@@ -33,8 +33,6 @@ public sealed class GameRun : IDisposable
 
     public string Output => output.ToString();
 
-    public static GameObject Find(string name) => GameObject.Find(name);
-
     public void Dispose()
     {
         Engine.Reset();

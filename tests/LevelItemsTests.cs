@@ -13,8 +13,6 @@ public class LevelItemsTests
 
     static float Away(Component c) => Vector2.Distance(c.transform.position, PlayerAt);
 
-    static Transform Map => Control.zombieObject.transform.parent;
-
     /// <summary>The pickups that crates dropped, lying on the map (zombies drop theirs among the zombies).</summary>
     static List<CollectableScript> CrateDrops => Map.GetComponentsInChildren<CollectableScript>().Where(c => c.transform.parent == Map).ToList();
 

@@ -64,7 +64,10 @@ static class LevelRun
     public static List<ZombieController> Zombies => Control.zombieObject.GetComponentsInChildren<ZombieController>().ToList();
 
     /// <summary>The crates and barrels still standing.</summary>
-    public static List<MapObjectController> MapObjects => Control.zombieObject.transform.parent.GetComponentsInChildren<MapObjectController>().ToList();
+    public static List<MapObjectController> MapObjects => Map.GetComponentsInChildren<MapObjectController>().ToList();
+
+    /// <summary>The map the crates, zombies and pickups stand on.</summary>
+    public static Transform Map => Control.zombieObject.transform.parent;
 
     /// <summary>Runs frames until done() holds (or seconds pass) and returns what they printed.</summary>
     public static string Until(this GameRun run, Func<bool> done, double seconds = 30)
