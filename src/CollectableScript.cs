@@ -141,7 +141,7 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerShooting>().gun1Full && player.currAmmoPickup == null)
                         {
-                            player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
@@ -149,7 +149,7 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerShooting>().gun2Full && player.currAmmoPickup == null)
                         {
-                            player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
@@ -157,7 +157,7 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerShooting>().gun3Full && player.currAmmoPickup == null)
                         {
-                            player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
@@ -165,7 +165,7 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerShooting>().gun4Full && player.currAmmoPickup == null)
                         {
-                            player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
@@ -173,7 +173,7 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerShooting>().gun5Full && player.currAmmoPickup == null)
                         {
-                            player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currAmmoPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
@@ -181,14 +181,14 @@ public class CollectableScript : MonoBehaviour
                     {
                         if (!control.player.GetComponent<PlayerMovement>().healthFull && player.currMedkitPickup == null)
                         {
-                            player.currMedkitPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                            cor = player.currMedkitPickup = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         }
                         break;
                     }
                 case TypeOfCollectable.coin:
                     {
-                        // Coins skip the slot check and run untracked.
-                        StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
+                        // Coins skip the slot check and track no player slot.
+                        cor = StartCoroutine(player.pickupEffect(control.player.gameObject, this.gameObject, typeOfCollectable));
                         break;
                     }
             }

@@ -495,7 +495,7 @@ public class GameController : MonoBehaviour
     IEnumerator SpawningCycle()
     {
         int counter = 0;
-        while (true)
+        while (!gameEnded)
         {
             if (zombiesOnScreen >= 15 || gamePaused)
             {
@@ -571,8 +571,9 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void OnApplicationPause(bool pause)
     {
-        if (!(gameEnded) && gamePaused == false)
+        if (pause && !(gameEnded) && gamePaused == false)
         {
+            gameUiPhase = 1;
             pauseScreen.transform.DOScale(1, 0.5f);
             bgFade.DOFade(0.7f, 0.5f);
             gamePaused = true;
@@ -640,7 +641,7 @@ public class GameController : MonoBehaviour
                 }
                 else
                 {
-                    PlayerPrefs.SetInt("gun" + i.ToString() + "ammo", player.GetComponent<PlayerShooting>().gunsAmmoAtStart[i - 1] / 2);
+                    PlayerPrefs.SetInt("gun" + i.ToString() + "ammo", PlayerPrefs.GetInt("gun" + i.ToString() + "ammo") + player.GetComponent<PlayerShooting>().gunsAmmoAtStart[i - 1] / 2);
                 }
             }
 

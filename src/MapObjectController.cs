@@ -132,8 +132,9 @@ public class MapObjectController : MonoBehaviour, ObjectSort
     //Wybuch/otwarcie obiektu
     public IEnumerator Explode()
     {
-        // Crates ignore repeat hits, while barrels and dynamite take damage on every call.
-        if (wasShot && objectType != 4 && objectType != 0)
+        // Crates ignore repeat hits, and dynamite once it has exploded; barrels take damage on
+        // every call.
+        if (wasShot && objectType != 4 && (objectType != 0 || health <= 0))
         {
             yield break;
         }

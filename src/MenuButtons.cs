@@ -366,7 +366,7 @@ public class MenuButtons : MonoBehaviour
 
     private void OnApplicationPause(bool pause)
     {
-        if (ID == 1)
+        if (ID == 1 && pause)
             OnClick();
     }
 
@@ -593,6 +593,7 @@ public class MenuButtons : MonoBehaviour
                         // at the top of each gun case undoes.
                         control.ammoCost.gameObject.transform.parent.gameObject.SetActive(false);
                         control.upgradeWeaponButton.transform.position = control.ammoButton.transform.position;
+                        control.upgradeWeaponButton.SetActive(true);
                         control.upgradeText.text = LocalizationManager.i.GetText("Unlock").ToUpper();
                         control.upgradeCost.text = (3000).ToString();
 
@@ -676,6 +677,7 @@ public class MenuButtons : MonoBehaviour
                     {
                         control.upgradeWeaponButton.transform.position = control.ammoButton.transform.position;
                         control.ammoCost.gameObject.transform.parent.gameObject.SetActive(false);
+                        control.upgradeWeaponButton.SetActive(true);
                         control.upgradeText.text = LocalizationManager.i.GetText("Unlock").ToUpper();
                         control.upgradeCost.text = (6000).ToString();
                         if (6000 > PlayerPrefs.GetInt("coins"))
@@ -757,6 +759,7 @@ public class MenuButtons : MonoBehaviour
                     {
                         control.upgradeWeaponButton.transform.position = control.ammoButton.transform.position;
                         control.ammoCost.gameObject.transform.parent.gameObject.SetActive(false);
+                        control.upgradeWeaponButton.SetActive(true);
                         control.upgradeText.text = LocalizationManager.i.GetText("Unlock").ToUpper();
                         control.upgradeCost.text = (9000).ToString();
                         if (9000 > PlayerPrefs.GetInt("coins"))
@@ -840,6 +843,7 @@ public class MenuButtons : MonoBehaviour
                     {
                         control.upgradeWeaponButton.transform.position = control.ammoButton.transform.position;
                         control.ammoCost.gameObject.transform.parent.gameObject.SetActive(false);
+                        control.upgradeWeaponButton.SetActive(true);
                         control.upgradeText.text = LocalizationManager.i.GetText("Unlock").ToUpper();
                         control.upgradeCost.text = (13000).ToString();
                         if (13000 > PlayerPrefs.GetInt("coins"))

@@ -612,7 +612,7 @@ public class MenuController : MonoBehaviour {
         HealthText.text = LocalizationManager.i.GetText("Health").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "healt");
         SpeedText.text = LocalizationManager.i.GetText("Speed").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "speed");
         ArmorText.text = LocalizationManager.i.GetText("Defense").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "armor") + "%";
-        meleeText.text = LocalizationManager.i.GetText("Attack").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attackSpeed") + "%";
+        meleeText.text = LocalizationManager.i.GetText("Attack").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "melee") + "%";
 
 
         int index = 1;
@@ -673,8 +673,8 @@ public class MenuController : MonoBehaviour {
 
         bool heroUpgradable = false;
         // The cost labels are parsed as plain integers, so they must hold only digits or int.Parse
-        // throws. Stat buttons stay grey for a hero whose "heroN" key is not 1.
-        if (int.Parse(heroPanelAttackText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1)
+        // throws. Stat buttons stay grey for a hero whose "heroN" key is not 1, or whose bar is full.
+        if (int.Parse(heroPanelAttackText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1 || heroPanelAttackFillBar.fillAmount == 1)
         {
             heroPanelAttack.GetComponent<Image>().sprite = greyButton;
             heroPanelAttack.GetComponent<Button>().enabled = false;
@@ -688,7 +688,7 @@ public class MenuController : MonoBehaviour {
 
 
 
-        if (int.Parse(heroPanelHealthText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1)
+        if (int.Parse(heroPanelHealthText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1 || heroPanelHealthFillBar.fillAmount == 1)
         {
             heroPanelHealth.GetComponent<Image>().sprite = greyButton;
             heroPanelHealth.GetComponent<Button>().enabled = false;
@@ -701,7 +701,7 @@ public class MenuController : MonoBehaviour {
         }
 
 
-        if (int.Parse(heroPanelSpeedText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1)
+        if (int.Parse(heroPanelSpeedText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1 || heroPanelSpeedFillBar.fillAmount == 1)
         {
             heroPanelSpeed.GetComponent<Image>().sprite = greyButton;
             heroPanelSpeed.GetComponent<Button>().enabled = false;
@@ -715,7 +715,7 @@ public class MenuController : MonoBehaviour {
 
 
 
-        if (int.Parse(heroPanelArmorText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1)
+        if (int.Parse(heroPanelArmorText.text) > PlayerPrefs.GetInt("coins") || PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()) != 1 || heroPanelArmorFillBar.fillAmount == 1)
         {
             heroPanelArmor.GetComponent<Image>().sprite = greyButton;
             heroPanelArmor.GetComponent<Button>().enabled = false;
@@ -753,7 +753,7 @@ public class MenuController : MonoBehaviour {
             ammoButton.GetComponent<Button>().enabled = true;
         }
 
-        if (int.Parse(heroPanelUpgradeText.text) > PlayerPrefs.GetInt("coins"))
+        if (int.Parse(heroPanelUpgradeText.text) > PlayerPrefs.GetInt("coins") || heroAttacKSpeedFillBar.fillAmount == 1)
         {
             heroPanelUpgradeText.transform.parent.GetComponent<Image>().sprite = greyButton;
             heroPanelUpgradeText.transform.parent.GetComponent<Button>().enabled = false;
@@ -851,7 +851,7 @@ public class MenuController : MonoBehaviour {
 
         listOfHeroesMainScreen[PlayerPrefs.GetInt("currHero")].transform.position = referencePosForHero.position;
         listOfHeroesUpgradeScreen[PlayerPrefs.GetInt("currHero")].transform.position = referencePosForHeroUpgrade.position;
-        int tempIndex = 1;
+        int tempIndex = 5;
         while (PlayerPrefs.GetInt("gun" + tempIndex.ToString()) != 1)
         {
             tempIndex--;

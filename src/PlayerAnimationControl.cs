@@ -61,7 +61,7 @@ public class PlayerAnimationControl : MonoBehaviour
 
     public void ShootCurrGun()
     {
-        if (throwingNade)
+        if (shooting || throwingNade)
         {
             return;
         }
@@ -149,14 +149,13 @@ public class PlayerAnimationControl : MonoBehaviour
             }
         }
 
-        // Skips at most one "nogun" slot, so two adjacent unowned guns can leave currGun on a
-        // "nogun" slot.
-        if (Input.GetKeyDown(KeyCode.Q))
+        // Skips every "nogun" slot, wrapping to the first gun. Not while a shot or burst runs.
+        if (Input.GetKeyDown(KeyCode.Q) && !shooting)
         {
             if (currGun < currGunList.Count - 1)
             {
                 currGun++;
-                if (currGunList[currGun] == "nogun")
+                while (currGunList[currGun] == "nogun")
                 {
                     if (currGun < currGunList.Count -1)
                     {
@@ -194,9 +193,9 @@ public class PlayerAnimationControl : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.G) && !shooting  && !throwingNade)
         {
-            if (nextNadeReady)
+            if (nextNadeReady && control.grenadeReady)
             {
-
+                StartCoroutine(control.nadeCDScript.Cooldown());
                 nextNadeReady = false;
                 if (pMovement.facingRight == false)
                     A = -1.0f;
@@ -267,6 +266,12 @@ public class PlayerAnimationControl : MonoBehaviour
 
         while (!armatureComponent.animation.isCompleted)
         {
+            if (control.gamePaused)
+            {
+                yield return new WaitForSeconds(0.01f);
+                continue;
+            }
+
             if (pMovement.facingRight == false)
             {
                 if (!pMovement.rightConstraint) { gameObject.transform.position = new Vector3(gameObject.transform.position.x + 0.05f, gameObject.transform.position.y); }
@@ -353,11 +358,16 @@ public class PlayerAnimationControl : MonoBehaviour
         }
         else
         {
-            // The left-facing arc has no pause check, so it keeps moving while the game is paused.
             for (int k = 0; k < 3; k++)
             {
                 for (; alphaStart <= alphaEnd;)
                 {
+                    if (control.gamePaused)
+                    {
+                        yield return new WaitForSeconds(0.01f);
+                        continue;
+                    }
+
                     float cx = x + a * Mathf.Cos((float)alphaStart);
                     float cy = y + b * Mathf.Sin((float)alphaStart);
 

@@ -65,6 +65,8 @@ public class PlayerMovement : MonoBehaviour, ObjectSort
                 // health, so a hit shows as a shrinking lag segment behind the main fill.
                 currHealth -= 3f;
             }
+            else
+                currHealth = health;
             yield return new WaitForSeconds(0.01f);
         }
     }

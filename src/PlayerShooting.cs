@@ -320,13 +320,13 @@ public class PlayerShooting : MonoBehaviour
         if (facingRight)
         {
             dir = Vector2.right;
-            endpos = new Vector3((guns[indexOfGun].GetRange()), 0f);
+            endpos = new Vector3(transform.position.x + (guns[indexOfGun].GetRange()), 0f);
         }
 
         else
         {
             dir = Vector2.left;
-            endpos = new Vector3(((-1 * guns[indexOfGun].GetRange())), 0f);
+            endpos = new Vector3(transform.position.x + ((-1 * guns[indexOfGun].GetRange())), 0f);
         }
             
         List<LayerMask> masks = new List<LayerMask>();
@@ -359,8 +359,8 @@ public class PlayerShooting : MonoBehaviour
             for (int i = 0; i < 8; i++)
             {
                 endpos.y = referencePos.position.y + 0.3f + tempy.y;
-                // The direction is endpos minus startPos, where endpos carries only the range on
-                // x, so the pellet angle depends on where the player stands.
+                // The direction is endpos minus startPos: the range ahead on x, the pellet's
+                // height on y.
                 RaycastHit2D[] hitinfo = Physics2D.RaycastAll(rayPos, endpos - startPos, guns[indexOfGun].GetRange(), zombieMask);
                 StartCoroutine(ShootShotgun(facingRight, guns[indexOfGun].GetRange(), guns[indexOfGun].GetDamage(), hitinfo, dir, tempy.y, shotgunRenderers[i]));
                 tempy.y += 0.5f;
@@ -740,8 +740,8 @@ public class PlayerShooting : MonoBehaviour
                         }
                     }
                     count++;
-                    // Left-facing bullets keep 80 percent per target, truncated: 30, 24, 19.
-                    tempDamage = (int)(tempDamage * 0.8f);
+                    // Left-facing bullets, like right-facing ones, keep a third per target.
+                    tempDamage = (int)(tempDamage * 0.333f);
                     yield return new WaitForSeconds(0.02f);
                 }
                 yield return new WaitForSeconds(0.01f);

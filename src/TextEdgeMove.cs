@@ -63,11 +63,11 @@ public class TextEdgeMove : MonoBehaviour
         // With HideWhenNotFilled, an empty bar hides the edge; any fill above zero shows it again.
         if (_image.fillAmount == 0.0f && HideWhenNotFilled)
         {
-            _edgeRect.gameObject.SetActive(false);
+            GetComponent<TextMeshProUGUI>().enabled = false;
         }
         else
         {
-            _edgeRect.gameObject.SetActive(true);
+            GetComponent<TextMeshProUGUI>().enabled = true;
         }
 
         // The edge sits at the fill end less the margin, e.g. fill 0.5 on a 200 wide bar with

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ public class LevelItemsTests
         throw new Exception("no crate of type " + type + " opened");
     }
 
-    // Job: a grenade charged by G or the control, thrown in three bounces, blasting what is in its radius; the control's cooldown.
+    // Job: a grenade charged by G or the control, thrown in three bounces, blasting what is in its radius; the cooldown after each.
     [Fact]
     public void GrenadesChargeThrowBounceAndBlastAndTheControlCoolsDown()
     {
@@ -46,8 +47,8 @@ public class LevelItemsTests
         Assert.Equal(3, Count(printed, "sound: granadeFall"));
         Assert.Contains("sound: explosion2", printed);
 
-        // The control, thrown short at the biters; the hero, back from his jump, walks under it with them behind.
-        run.Until(() => Zombies.Any(z => Away(z) < 1));
+        // Once cooled down, the control, thrown short at the biters; the hero, back from his jump, walks under it with them behind.
+        run.Until(() => Control.grenadeReady && Zombies.Any(z => Away(z) < 1), 60);
         double pressed = Engine.Now;
         run.Do("down grenade", "wait 0.1", "up grenade", "wait 1.1");
         Assert.False(Control.grenadeReady);
@@ -79,8 +80,15 @@ public class LevelItemsTests
         run.Until(() => Control.grenadeReady, 50);
         Assert.InRange(Engine.Now - pressed, 49.9, 50.1);
         Assert.Equal(2999 / 3000f, cooldown.fillAmount, 4);
-        run.Do("down grenade", "wait 0.2");
+        run.Do("press A", "down grenade", "wait 0.2");
         Assert.NotNull(GameObject.Find("marker"));
+
+        // Paused just after the throw to the left, his jump back and the grenade's flight wait.
+        run.Do("up grenade", "wait 0.1", "press Escape", "wait 0.1");
+        Transform thrown = GameObject.Find("grenade(Clone)").transform;
+        (Vector2 at, Vector2 flying) = (PlayerAt, thrown.position);
+        run.Do("wait 1");
+        Assert.Equal((at, flying), (PlayerAt, (Vector2)thrown.position));
     }
 
     // Job: crates shot or hit open once and drop a medkit, four ammo packs of owned guns, or three coins.
@@ -146,6 +154,9 @@ public class LevelItemsTests
         printed += run.Until(() => { shake.Add(X("World")); return shake.Count > 10; });
         Assert.Contains(shake, x => x != 0);
         Assert.All(near, z => Assert.True(z.Value - z.Key.health >= 250));
+        // Hit again while it goes, it does not explode again.
+        printed += run.Do("wait 0.25", "press Space");
+        Assert.Equal(1, Count(printed, "sound: explosion3"));
         Assert.Equal(250 + 14 * Count(printed, "sound: zombieBite") - 40 * Count(printed, "healthPickUp"), hero - Hero.health);
         run.Do("wait 0.8");
         Assert.False(barrel.gameObject.activeSelf);
@@ -233,7 +244,7 @@ public class LevelItemsTests
             Assert.True(Control.numOfCoins >= 10);
             Assert.Equal(10 * Count(run.Output, "sound: coin"), Control.numOfCoins);
         }
-        using (var run = Start(2, more: () => { Bought()(); PlayerPrefs.SetInt("gun1damage", 10000); }))
+        using (var run = Start(2, more: () => { Bought()(); PlayerPrefs.SetInt("gun1damage", 10000); PlayerPrefs.SetInt("gun1ammo", 5); }))
         {
             run.Until(() => Zombies.Any(z => z.transform.position.x < PlayerAt.x + 9));
             string printed = run.Do("press F", "wait 0.1");
@@ -243,6 +254,16 @@ public class LevelItemsTests
             Assert.DoesNotContain(Control.zombieObject.GetComponentsInChildren<CollectableScript>(), c => c.typeOfCollectable == TypeOfCollectable.coin);
             Assert.True(Control.numOfCoins >= 10 * coins);
             Assert.Equal(10 * Count(printed, "sound: coin"), Control.numOfCoins);
+
+            // A pack taken at once and then landing on the hero counts once.
+            int ammo = PlayerPrefs.GetInt("gun1ammo");
+            GameObject pack = UnityEngine.Object.Instantiate(Zombies[0].gun1ammo, Map);
+            pack.transform.position = PlayerAt + new Vector2(3, 0);
+            printed = run.Do("wait 0.017");
+            pack.transform.DOMove(PlayerAt + new Vector2(0.5f, 0), 0.1f);
+            printed += run.Do("wait 0.5");
+            Assert.Equal(1, Count(printed, "sound: AmmoPickUp"));
+            Assert.Equal(ammo + 5, PlayerPrefs.GetInt("gun1ammo"));
         }
     }
 

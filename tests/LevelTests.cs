@@ -117,10 +117,25 @@ public class LevelTests
     [Fact]
     public void ZombiesBiteThePlayerToDeathAndTheLossRefundsHalfTheSpentAmmo()
     {
-        // A harmless pistol, so that no zombie dies and drops ammo to pick up.
-        using var run = Start(3, more: () => PlayerPrefs.SetInt("gun1damage", 0));
+        // Harmless guns, so that no zombie dies and drops ammo to pick up.
+        using var run = Start(3, more: () =>
+        {
+            PlayerPrefs.SetInt("gun2", 1);
+            PlayerPrefs.SetInt("gun1damage", 0);
+            PlayerPrefs.SetInt("gun2damage", 0);
+            PlayerPrefs.SetInt("gun2ammo", 2);
+        });
         run.Do("press F", "wait 1.1", "press F", "wait 1.1", "press F", "wait 1.1", "press F", "wait 1.1");
         Assert.Equal(16, PlayerPrefs.GetInt("gun1ammo"));
+        // The shotgun spends more than its 2 shells, with a pack of 4 that comes in between; no crate stands in its way.
+        GameObject shells = MapObjects.First(m => m.objectType == 2).gun2ammo;
+        foreach (MapObjectController crate in MapObjects)
+            crate.gameObject.SetActive(false);
+        run.Do("press Q", "press F", "wait 1.1", "press F", "wait 1.1");
+        GameObject pack = UnityEngine.Object.Instantiate(shells, Map);
+        pack.transform.position = PlayerAt + new Vector2(0.5f, 0);
+        run.Do("wait 0.5", "click gun2", "press F", "wait 1.1");
+        Assert.Equal(3, PlayerPrefs.GetInt("gun2ammo"));
         PlayerMovement p = Hero;
         int full = p.health;
         string printed = run.Until(() => p.health < full);
@@ -138,6 +153,7 @@ public class LevelTests
         Assert.Equal("LEVEL FAILED", Control.missionStatus.text);
         Assert.Equal(new Vector2(960, 540), (Vector2)Control.missionBg.transform.position);
         Assert.Equal(18, PlayerPrefs.GetInt("gun1ammo"));
+        Assert.Equal(3 + 1, PlayerPrefs.GetInt("gun2ammo"));
         Assert.Equal(Control.numOfCoins, PlayerPrefs.GetInt("coins"));
     }
 
@@ -166,10 +182,19 @@ public class LevelTests
             var before = Zombies.ToDictionary(z => z, z => z.health);
             Assert.Contains("sound: pistol", run.Do("press F", "wait 0.1"));
             var hit = before.Keys.Where(z => z.health < before[z]).ToList();
-            // Right-facing bullets keep a third per target, left-facing ones four fifths: 28 is 25 plus hero1's 15 %.
-            Assert.Equal(side > 0 ? new[] { 28f, 9, 2 } : new[] { 28f, 22, 17 }, hit.Select(z => before[z] - z.health).OrderByDescending(d => d));
+            // Bullets keep a third per target, facing either way: 28 is 25 plus hero1's 15 %.
+            Assert.Equal(new[] { 28f, 9, 2 }, hit.Select(z => before[z] - z.health).OrderByDescending(d => d));
             Assert.All(hit, z => Assert.True(z.gotShot));
             Assert.Equal(19, PlayerPrefs.GetInt("gun1ammo"));
+
+            // The same three set behind him; he turns and taps fire twice during one shot, which fires once.
+            run.Do("wait 1.1", side > 0 ? "press A" : "press D");
+            foreach (ZombieController z in hit)
+                z.transform.position = new Vector2(2 * PlayerAt.x - z.transform.position.x, z.transform.position.y);
+            before = hit.ToDictionary(z => z, z => z.health);
+            run.Do("down fire", "up fire", "wait 0.1", "down fire", "up fire", "wait 0.1");
+            Assert.Equal(new[] { 28f, 9, 2 }, hit.Select(z => before[z] - z.health).OrderByDescending(d => d));
+            Assert.Equal(18, PlayerPrefs.GetInt("gun1ammo"));
         }
         // Harmless guns fired into three biters: no zombie dies and no crate opens, so no ammo comes back.
         using (var run = Start(3, more: () =>
@@ -216,12 +241,21 @@ public class LevelTests
     [Fact]
     public void EachGunHitsWithItsOwnSavedDamage()
     {
-        using var run = Start(3, more: Bought("gun4"));
+        using var run = Start(3, more: Bought("gun2", "gun4"));
         FaceThreeBiters(run);
         run.Do("click gun4");
         var before = Zombies.ToDictionary(z => z, z => z.health);
         run.Do("press F", "wait 0.1");
         Assert.Equal(91f, Zombies.Max(z => before[z] - z.health));
+
+        // The shotgun's pellets fly ahead of him wherever he stands, here past its range of 8 from the middle.
+        run.Do("wait 1.1", "click gun2", "hold D", "wait 3", "release D");
+        Assert.True(PlayerAt.x > 8);
+        ZombieController ahead = Zombies.First(z => z.health > 0);
+        ahead.transform.position = PlayerAt + new Vector2(2, 0);
+        float health = ahead.health;
+        run.Do("press F", "wait 0.1");
+        Assert.True(ahead.health < health);
     }
 
     // Job: a zombie at 0 health dies: kill count, coins and drops, death clip, fade.
@@ -298,6 +332,10 @@ public class LevelTests
         Assert.False(c.gamePaused);
         run.Do("focus off");
         Assert.True(c.gamePaused);
+        // Back in focus the pause holds, and Escape steps out of it.
+        run.Do("focus on", "wait 0.6", "press Escape", "wait 0.6");
+        Assert.False(c.gamePaused);
+        run.Do("focus off");
 
         Assert.Equal("scene 0 loaded\nscene 2 loaded\n", string.Join("", run.Do("wait 0.6", "click restart", "wait 1.8").Split('\n').Where(l => l.StartsWith("scene")).Select(l => l + "\n")));
         Assert.Contains("scene 1 loaded", run.Do("press Escape", "wait 0.6", "click menu", "wait 1.8"));

@@ -125,7 +125,7 @@ public class MenuTests
 
         run.Do("click heroNext", "wait 0.1");
         Assert.Equal(0, Pref("currHero"));
-        Assert.Equal(new[] { "JACK", "UPGRADE", "300", "LEVEL\n1" }, new[] { "heroName", "heroUpgradeText", "heroUpgradeCost", "heroLevel" }.Select(Text));
+        Assert.Equal(new[] { "JACK", "UPGRADE", "300", "LEVEL\n1", "ATTACK 20%" }, new[] { "heroName", "heroUpgradeText", "heroUpgradeCost", "heroLevel", "meleeText" }.Select(Text));
         Assert.False(Shown("locked"));
         Assert.Equal(0.6f, Get("attackPreview").GetComponent<Image>().fillAmount, 3);
         Assert.Equal(new Vector3(1000, 1000), Get("upgradeHero5").transform.position);
@@ -154,6 +154,15 @@ public class MenuTests
         Assert.Contains("healthUp is disabled", output);
         Assert.Equal(15, Pref("hero2melee"));
         Assert.Equal(100, Pref("hero2healt"));
+
+        // A full bar refuses its button too, coins or not.
+        Relaunch(run, () => { PlayerPrefs.SetInt("coins", 6600); PlayerPrefs.SetInt("currHero", 0); PlayerPrefs.SetInt("hero1attackSpeed", 20); PlayerPrefs.SetInt("hero1armor", 30); });
+        run.Do("click upgrade", "wait 0.6");
+        Assert.Equal(new[] { "grey", "grey", "yellow" }, new[] { "heroUpgrade", "armorUp", "healthUp" }.Select(Sprite));
+        output = run.Do("click heroUpgrade", "click armorUp");
+        Assert.Contains("heroUpgrade is disabled", output);
+        Assert.Contains("armorUp is disabled", output);
+        Assert.Equal(new[] { 20, 30, 6600 }, new[] { "hero1attackSpeed", "hero1armor", "coins" }.Select(Pref));
     }
 
     [Fact] // Job 6: the five guns' panels, ammo purchase, low-ammo marks, unlock and upgrade (IDs 6 to 12).
@@ -183,10 +192,17 @@ public class MenuTests
         // The semi-auto: unlocking only owns it; an upgrade raises damage and max ammo and refills.
         run.Do("click semiAuto", "click upgradeGun", "wait 0.1");
         Assert.Equal(new[] { 1, 80, 4000 }, new[] { "gun4", "gun4damage", "coins" }.Select(Pref));
+        Assert.Equal("standing_gun4", Get("hero1").GetComponent<DragonBones.UnityArmatureComponent>().animation.lastAnimationName);
         Assert.Equal(new[] { "UPGRADE", "4000", "400" }, new[] { "upgradeGunText", "upgradeGunCost", "buyAmmoCost" }.Select(Text));
         run.Do("click upgradeGun", "wait 0.1");
         Assert.Equal(new[] { 87, 10, 10, 1, 0 }, new[] { "gun4damage", "gun4maxAmmo", "gun4ammo", "gun4upgrades", "coins" }.Select(Pref));
         Assert.Equal(new[] { "LEVEL 2", "87", "10" }, new[] { "gunLevel", "damage", "maxAmmo" }.Select(Text));
+
+        // A locked gun shown after one at its last level still offers its unlock.
+        Relaunch(run, () => PlayerPrefs.SetInt("gun1upgrades", 4));
+        run.Do("click upgrade", "wait 0.6", "click weaponsTab", "click rifle", "wait 0.1");
+        Assert.True(Shown("upgradeGun"));
+        Assert.Equal("UNLOCK", Text("upgradeGunText"));
     }
 
     [Fact] // Rule under job 6: a magazine that would pass the max tops the reserve up for free.
