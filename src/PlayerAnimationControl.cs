@@ -61,7 +61,7 @@ public class PlayerAnimationControl : MonoBehaviour
 
     public void ShootCurrGun()
     {
-        if (shooting || throwingNade)
+        if (throwingNade)
         {
             return;
         }

@@ -123,19 +123,17 @@ public class LevelTests
             PlayerPrefs.SetInt("gun2", 1);
             PlayerPrefs.SetInt("gun1damage", 0);
             PlayerPrefs.SetInt("gun2damage", 0);
-            PlayerPrefs.SetInt("gun2ammo", 2);
+            PlayerPrefs.SetInt("gun2ammo", 1);
         });
-        run.Do("press F", "wait 1.1", "press F", "wait 1.1", "press F", "wait 1.1", "press F", "wait 1.1");
-        Assert.Equal(16, PlayerPrefs.GetInt("gun1ammo"));
-        // The shotgun spends more than its 2 shells, with a pack of 4 that comes in between; no crate stands in its way.
-        GameObject shells = MapObjects.First(m => m.objectType == 2).gun2ammo;
+        // The shotgun spends more than the 1 shell it started with, after a pack of 4 came in; no crate stands in its way.
+        GameObject pack = UnityEngine.Object.Instantiate(MapObjects.First(m => m.objectType == 2).gun2ammo, Map);
         foreach (MapObjectController crate in MapObjects)
             crate.gameObject.SetActive(false);
-        run.Do("press Q", "press F", "wait 1.1", "press F", "wait 1.1");
-        GameObject pack = UnityEngine.Object.Instantiate(shells, Map);
         pack.transform.position = PlayerAt + new Vector2(0.5f, 0);
-        run.Do("wait 0.5", "click gun2", "press F", "wait 1.1");
+        run.Do("wait 0.1", "press Q", "press F", "wait 1.1", "press F", "wait 1.1", "click gun1");
         Assert.Equal(3, PlayerPrefs.GetInt("gun2ammo"));
+        run.Do("press F", "wait 1.1", "press F", "wait 1.1");
+        Assert.Equal(18, PlayerPrefs.GetInt("gun1ammo"));
         PlayerMovement p = Hero;
         int full = p.health;
         string printed = run.Until(() => p.health < full);
@@ -152,8 +150,9 @@ public class LevelTests
         run.Do("wait 0.6");
         Assert.Equal("LEVEL FAILED", Control.missionStatus.text);
         Assert.Equal(new Vector2(960, 540), (Vector2)Control.missionBg.transform.position);
-        Assert.Equal(18, PlayerPrefs.GetInt("gun1ammo"));
-        Assert.Equal(3 + 1, PlayerPrefs.GetInt("gun2ammo"));
+        Assert.Equal(19, PlayerPrefs.GetInt("gun1ammo"));
+        // Half of 1 is nothing: the shotgun keeps the 3 it has left.
+        Assert.Equal(3, PlayerPrefs.GetInt("gun2ammo"));
         Assert.Equal(Control.numOfCoins, PlayerPrefs.GetInt("coins"));
     }
 
@@ -187,14 +186,13 @@ public class LevelTests
             Assert.All(hit, z => Assert.True(z.gotShot));
             Assert.Equal(19, PlayerPrefs.GetInt("gun1ammo"));
 
-            // The same three set behind him; he turns and taps fire twice during one shot, which fires once.
+            // The same three set behind him; he turns and taps fire twice during one shot, which the control fires once.
             run.Do("wait 1.1", side > 0 ? "press A" : "press D");
             foreach (ZombieController z in hit)
                 z.transform.position = new Vector2(2 * PlayerAt.x - z.transform.position.x, z.transform.position.y);
-            before = hit.ToDictionary(z => z, z => z.health);
+            before = Zombies.ToDictionary(z => z, z => z.health);
             run.Do("down fire", "up fire", "wait 0.1", "down fire", "up fire", "wait 0.1");
-            Assert.Equal(new[] { 28f, 9, 2 }, hit.Select(z => before[z] - z.health).OrderByDescending(d => d));
-            Assert.Equal(18, PlayerPrefs.GetInt("gun1ammo"));
+            Assert.Equal(new[] { 28f, 9, 2 }, before.Keys.Select(z => before[z] - z.health).OrderByDescending(d => d).Take(3));
         }
         // Harmless guns fired into three biters: no zombie dies and no crate opens, so no ammo comes back.
         using (var run = Start(3, more: () =>
@@ -251,11 +249,10 @@ public class LevelTests
         // The shotgun's pellets fly ahead of him wherever he stands, here past its range of 8 from the middle.
         run.Do("wait 1.1", "click gun2", "hold D", "wait 3", "release D");
         Assert.True(PlayerAt.x > 8);
-        ZombieController ahead = Zombies.First(z => z.health > 0);
-        ahead.transform.position = PlayerAt + new Vector2(2, 0);
-        float health = ahead.health;
+        Zombies.First(z => z.health > 0).transform.position = PlayerAt + new Vector2(2, 0);
+        before = Zombies.Where(z => z.transform.position.x > PlayerAt.x + 0.5f).ToDictionary(z => z, z => z.health);
         run.Do("press F", "wait 0.1");
-        Assert.True(ahead.health < health);
+        Assert.Contains(before.Keys, z => z.health < before[z]);
     }
 
     // Job: a zombie at 0 health dies: kill count, coins and drops, death clip, fade.

@@ -282,6 +282,9 @@ public class MenuTests
     public void BackKeyStepsBackAndQuitsAtTheMainScreen()
     {
         using GameRun run = Launch();
+        // Losing focus saves as the upgrade screen's back button does; getting it back does nothing.
+        Assert.Contains("sound: buttonClick", run.Do("focus off"));
+        Assert.DoesNotContain("sound:", run.Do("focus on"));
         run.Do("click upgrade", "wait 0.6", "click heroNext", "click settings", "press Escape");
         Assert.Equal(1, Menu.menuState);
         run.Do("press Escape");
