@@ -207,12 +207,12 @@ public class MenuButtons : MonoBehaviour
 
 
         // Float division gives a 0–1 fill. For example, hero 1 melee 20 with cap 40 gives 0.5.
-        control.heroAttackFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "melee") / (float) heroMaxAttack[index];
-        control.heroAttacKSpeedFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "attackSpeed") / (float)heroMaxAttackSpeed[index];
-        control.heroPanelAttackFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "attack") / (float)heroMaxDamage[index];
-        control.heroPanelHealthFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "healt") / (float)heroMaxHealth[index];
-        control.heroPanelSpeedFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "speed") / (float)heroMaxSpeed[index];
-        control.heroPanelArmorFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "armor") / (float)heroMaxArmor[index];
+        control.heroAttackFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "melee") / heroMaxAttack[index];
+        control.heroAttacKSpeedFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "attackSpeed") / heroMaxAttackSpeed[index];
+        control.heroPanelAttackFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "attack") / heroMaxDamage[index];
+        control.heroPanelHealthFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "healt") / heroMaxHealth[index];
+        control.heroPanelSpeedFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "speed") / heroMaxSpeed[index];
+        control.heroPanelArmorFillBar.fillAmount = (float)PlayerPrefs.GetInt("hero" + (index + 1) + "armor") / heroMaxArmor[index];
         // Integer division. For example, attackSpeed 12 shows level 12/2 - 4 = 2, and 13 also
         // shows 2.
         control.levelOfHero.text = LocalizationManager.i.GetText("Level").ToUpper() + "\n" + (((PlayerPrefs.GetInt("hero" + (index + 1) + "attackSpeed"))/2)-4).ToString();
@@ -221,7 +221,7 @@ public class MenuButtons : MonoBehaviour
         control.lockedSprite.SetActive(true);
         if (PlayerPrefs.GetInt("hero" + (index + 1)) == 1)
         {
-            control.purchaseText.text = LocalizationManager.i.GetText("Upgrade").ToUpper().ToUpper();
+            control.purchaseText.text = LocalizationManager.i.GetText("Upgrade").ToUpper();
             control.lockedSprite.SetActive(false);
             control.heroUpgrade.GetComponent<Image>().sprite = control.yellowButton;
             control.heroPanelAttack.GetComponent<Image>().sprite = control.yellowButton;
@@ -272,7 +272,7 @@ public class MenuButtons : MonoBehaviour
         }
         else
         {
-            control.purchaseText.text = LocalizationManager.i.GetText("Buy").ToUpper().ToUpper();
+            control.purchaseText.text = LocalizationManager.i.GetText("Buy").ToUpper();
 
             control.heroPanelAttack.GetComponent<Image>().sprite = control.greyButton;
             control.heroPanelHealth.GetComponent<Image>().sprite = control.greyButton;
@@ -561,7 +561,7 @@ public class MenuButtons : MonoBehaviour
                         else control.upgradeWeaponButton.GetComponent<Image>().sprite = control.yellowButton;
 
                         control.ammoCost.text = (400).ToString();
-                        control.ammoText.text = (gunMagSizes[1]).ToString() + " " + LocalizationManager.i.GetText("Ammo").ToUpper(); ;
+                        control.ammoText.text = (gunMagSizes[1]).ToString() + " " + LocalizationManager.i.GetText("Ammo").ToUpper();
                         control.levelOfGun.color = Color.white;
                         control.upgradeWeaponButton.SetActive(true);
                         if (PlayerPrefs.GetInt("gun2upgrades") == 4)
@@ -751,7 +751,7 @@ public class MenuButtons : MonoBehaviour
                         }
                         else control.ammoButton.GetComponent<Image>().sprite = control.yellowButton;
                         control.ammoCost.gameObject.transform.parent.gameObject.SetActive(true);
-                        control.upgradeText.text = LocalizationManager.i.GetText("Upgrade").ToUpper().ToUpper();
+                        control.upgradeText.text = LocalizationManager.i.GetText("Upgrade").ToUpper();
                         if (control.damageFillBar.fillAmount != 1) control.damageFillBar.transform.parent.GetChild(0).GetComponent<Image>().fillAmount = (PlayerPrefs.GetInt("gun4damage") + gunDamageInrements[control.currGunIndex - 1])/ 108f;
                         if (control.maxAmmoFillBar.fillAmount != 1) control.maxAmmoFillBar.transform.parent.GetChild(0).GetComponent<Image>().fillAmount = (PlayerPrefs.GetInt("gun4maxAmmo") + gunAmmoInrements[control.currGunIndex - 1])/ 16f;
                     }

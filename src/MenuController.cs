@@ -343,7 +343,7 @@ public class MenuController : MonoBehaviour {
         // Aspect is height over width, and 0.5625 is 9:16. Taller screens get heroes at 0.8 scale.
         // A ratio of exactly 0.5625 matches neither branch and leaves the scale unchanged. A
         // zero-length DOScale applies at once.
-        float _currentRatio = (float) Screen.height / (float) Screen.width;
+        float _currentRatio = (float) Screen.height / Screen.width;
         Debug.Log(_currentRatio);
         //max 0.56
         if (_currentRatio > 0.5625f)
@@ -586,11 +586,11 @@ public class MenuController : MonoBehaviour {
             }
         }
         // The number shown is the stored count plus one, so a stored 0 reads "Mission#1".
-        mission1.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission1diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission1") + 1)).ToString();
-        mission2.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission2diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission2") + 1)).ToString();
-        mission3.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission3diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission3") + 1)).ToString();
-        mission4.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission4diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission4") + 1)).ToString();
-        mission5.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission5diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission5") + 1)).ToString();
+        mission1.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission1diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission1") + 1).ToString();
+        mission2.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission2diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission2") + 1).ToString();
+        mission3.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission3diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission3") + 1).ToString();
+        mission4.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission4diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission4") + 1).ToString();
+        mission5.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission5diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission5") + 1).ToString();
 
     }
 
@@ -601,11 +601,11 @@ public class MenuController : MonoBehaviour {
         // Labels are rebuilt every frame, so a language or stat change shows up without a refresh
         // call.
         HeroName.text = LocalizationManager.i.GetText("Hero" + (PlayerPrefs.GetInt("currHero") + 1).ToString()).ToUpper();
-        mission1.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission1diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission1") + 1)).ToString();
-        mission2.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission2diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission2") + 1)).ToString();
-        mission3.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission3diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission3") + 1)).ToString();
-        mission4.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission4diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission4") + 1)).ToString();
-        mission5.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission5diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + ((int)(PlayerPrefs.GetInt("mission5") + 1)).ToString();
+        mission1.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission1diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission1") + 1).ToString();
+        mission2.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission2diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission2") + 1).ToString();
+        mission3.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission3diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission3") + 1).ToString();
+        mission4.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission4diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission4") + 1).ToString();
+        mission5.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(PlayerPrefs.GetString("mission5diff")).ToUpper() + "\n" + LocalizationManager.i.GetText("Mission") + "#" + (PlayerPrefs.GetInt("mission5") + 1).ToString();
 
         // currHero is 0-based and the keys are 1-based, e.g. currHero 2 reads "hero3attack".
         AttackText.text = LocalizationManager.i.GetText("Attack").ToUpper() + " " + PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attack") + "%";
@@ -654,19 +654,19 @@ public class MenuController : MonoBehaviour {
         switch (PlayerPrefs.GetInt("currHero"))
         {           
             case 0:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " +  (0.65f - (float)(0.02f * temp)) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " +  (0.65f - 0.02f * temp) + "s";
                 break;
             case 1:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.60f - (float)(0.02f * temp)) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.60f - 0.02f * temp) + "s";
                 break;
             case 2:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.575f - (float)(0.02f * temp)) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.575f - 0.02f * temp) + "s";
                 break;
             case 3:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - (float)(0.02f * temp)) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * temp) + "s";
                 break;
             case 4:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - (float)(0.02f * temp)) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * temp) + "s";
                 break;
         }
 

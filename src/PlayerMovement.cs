@@ -105,7 +105,7 @@ public class PlayerMovement : MonoBehaviour, ObjectSort
         if (control.gamePaused || control.gameEnded)
             return;
         // Division by maxHealth; with maxHealth 0 this yields NaN or infinity for the fill.
-        healthBarControl.fillAmount = (float)health / (float)maxHealth;
+        healthBarControl.fillAmount = (float)health / maxHealth;
         healtBar.transform.position = positionForHealthBar.transform.position;
 
         List<Direction> input = new List<Direction>();

@@ -329,9 +329,7 @@ public class PlayerShooting : MonoBehaviour
             endpos = new Vector3(transform.position.x + ((-1 * guns[indexOfGun].GetRange())), 0f);
         }
             
-        List<LayerMask> masks = new List<LayerMask>();
-
-        var zombieMask = (LayerMask)LayerMask.GetMask("Enemies");
+        var zombieMask = LayerMask.GetMask("Enemies");
 
         Vector3 rayPos = transform.position;
         // Rays start 1.3 units above the player's pivot.

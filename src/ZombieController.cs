@@ -401,7 +401,7 @@ public class ZombieController : MonoBehaviour, ObjectSort
                         control.audiomanager.Play(control.audiomanager.explosion1);
                         if (Vector2.Distance(gameObject.transform.position, control.player.transform.position) <= 1.7f)
                         {
-                            StartCoroutine(hitPlayer((int)(damage * 2f), control.player.GetComponent<PlayerMovement>()));
+                            StartCoroutine(hitPlayer(damage * 2, control.player.GetComponent<PlayerMovement>()));
                         }
                         bossEffect2.SetActive(false);
                         armatureComponent.animation.Play("standing", 2);
