@@ -888,10 +888,10 @@ public class MenuButtons : MonoBehaviour
 
                     // Temporarily become that gun's button (currGunIndex + 5) to redraw its panel,
                     // then restore this button's own ID.
-                    int ass = ID;
+                    int upgradeButtonID = ID;
                     ID = control.currGunIndex + 5;
                     this.OnClick();
-                    ID = ass;
+                    ID = upgradeButtonID;
                 }
                     else
                     {
@@ -901,10 +901,10 @@ public class MenuButtons : MonoBehaviour
                         // values.
                         PlayerPrefs.SetInt("gun" + control.currGunIndex, 1);
 
-                        int ass = ID;
+                        int upgradeButtonID = ID;
                         ID = control.currGunIndex + 5;
                         this.OnClick();
-                        ID = ass;
+                        ID = upgradeButtonID;
                     }
                     
                     SwapHeroes(PlayerPrefs.GetInt("currHero"));
@@ -930,10 +930,10 @@ public class MenuButtons : MonoBehaviour
                         PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") - int.Parse(control.ammoCost.text));
                     }
 
-                    int ass1 = ID;
+                    int ammoButtonID = ID;
                     ID = control.currGunIndex + 5;
                     this.OnClick();
-                    ID = ass1;
+                    ID = ammoButtonID;
 
                     SwapHeroes(PlayerPrefs.GetInt("currHero"));
 
@@ -1041,10 +1041,10 @@ public class MenuButtons : MonoBehaviour
                 // selected gun.
                 LocalizationManager.i.init(PlayerPrefs.GetString("currLan"));
                 SwapHeroes(PlayerPrefs.GetInt("currHero"));
-                int here = ID;
+                int previousLanguageButtonID = ID;
                 ID = 6;
                 this.OnClick();
-                ID = here;
+                ID = previousLanguageButtonID;
                 break;
             // Next language, wrapping 6 → 0.
             case 25:
@@ -1062,10 +1062,10 @@ public class MenuButtons : MonoBehaviour
 
                 LocalizationManager.i.init(PlayerPrefs.GetString("currLan"));
                 SwapHeroes(PlayerPrefs.GetInt("currHero"));
-                int ar = ID;
+                int nextLanguageButtonID = ID;
                 ID = 6;
                 this.OnClick();
-                ID = ar;
+                ID = nextLanguageButtonID;
                 break;
         }
     }

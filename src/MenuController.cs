@@ -38,7 +38,7 @@ public class MenuController : MonoBehaviour {
 
     public int currGunIndex = 1;
 
-    List<Image> TempGunList = new List<Image>();
+    List<Image> gunButtons = new List<Image>();
 
     public Image gun1ButtonIcon;
     public Image gun2ButtonIcon;
@@ -329,11 +329,11 @@ public class MenuController : MonoBehaviour {
 
 
 
-        TempGunList.Add(gun1Button);
-        TempGunList.Add(gun2Button);
-        TempGunList.Add(gun3Button);
-        TempGunList.Add(gun4Button);
-        TempGunList.Add(gun5Button);
+        gunButtons.Add(gun1Button);
+        gunButtons.Add(gun2Button);
+        gunButtons.Add(gun3Button);
+        gunButtons.Add(gun4Button);
+        gunButtons.Add(gun5Button);
     }
 
     void Start()
@@ -616,8 +616,8 @@ public class MenuController : MonoBehaviour {
 
 
         int index = 1;
-        int red = 0;
-        foreach (var gun in TempGunList)
+        int lowAmmoGuns = 0;
+        foreach (var gun in gunButtons)
         {
             
 
@@ -627,7 +627,7 @@ public class MenuController : MonoBehaviour {
             // 0.3 and does not.
             if ((float)PlayerPrefs.GetInt("gun" + index.ToString() + "ammo") / PlayerPrefs.GetInt("gun" + index.ToString() + "maxAmmo") < 0.3f)
             {
-                red++;
+                lowAmmoGuns++;
                 gun.transform.GetChild(3).gameObject.SetActive(true);
             }
             else
@@ -638,7 +638,7 @@ public class MenuController : MonoBehaviour {
             index++;
         }
         // The shared indicator shows if at least one gun is under the 30% line.
-        if (red != 0)
+        if (lowAmmoGuns != 0)
             lowAmmoIndicator.gameObject.SetActive(true);
         else
             lowAmmoIndicator.gameObject.SetActive(false);
@@ -648,25 +648,25 @@ public class MenuController : MonoBehaviour {
 
         // Integer division: the default attackSpeed of 10 gives 10/2-5 = 0, so the hero's base
         // time is shown. A value of 14 gives 2, so hero 0 shows 0.65-0.04 = 0.61s.
-        int temp = PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attackSpeed") / 2 - 5;
+        int attackSpeedLevel = PlayerPrefs.GetInt("hero" + (PlayerPrefs.GetInt("currHero") + 1) + "attackSpeed") / 2 - 5;
 
 
         switch (PlayerPrefs.GetInt("currHero"))
         {           
             case 0:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " +  (0.65f - 0.02f * temp) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " +  (0.65f - 0.02f * attackSpeedLevel) + "s";
                 break;
             case 1:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.60f - 0.02f * temp) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.60f - 0.02f * attackSpeedLevel) + "s";
                 break;
             case 2:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.575f - 0.02f * temp) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.575f - 0.02f * attackSpeedLevel) + "s";
                 break;
             case 3:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * temp) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * attackSpeedLevel) + "s";
                 break;
             case 4:
-                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * temp) + "s";
+                meleeSpeedText.text = LocalizationManager.i.GetText("AttackSpeed").ToUpper() + " " + (0.625f - 0.02f * attackSpeedLevel) + "s";
                 break;
         }
 
@@ -851,21 +851,21 @@ public class MenuController : MonoBehaviour {
 
         listOfHeroesMainScreen[PlayerPrefs.GetInt("currHero")].transform.position = referencePosForHero.position;
         listOfHeroesUpgradeScreen[PlayerPrefs.GetInt("currHero")].transform.position = referencePosForHeroUpgrade.position;
-        int tempIndex = 5;
-        while (PlayerPrefs.GetInt("gun" + tempIndex.ToString()) != 1)
+        int bestOwnedGun = 5;
+        while (PlayerPrefs.GetInt("gun" + bestOwnedGun.ToString()) != 1)
         {
-            tempIndex--;
+            bestOwnedGun--;
         }
 
-        if (PlayerPrefs.GetInt("gun" + tempIndex.ToString()) == 1)
+        if (PlayerPrefs.GetInt("gun" + bestOwnedGun.ToString()) == 1)
         {
-            AnimToPlay = "standing_gun" + tempIndex.ToString();
+            AnimToPlay = "standing_gun" + bestOwnedGun.ToString();
             // Play is called only when the wanted animation differs from the last one. Calling it
             // every frame would restart the clip each frame.
             if (listOfHeroesMainScreen[PlayerPrefs.GetInt("currHero")].GetComponent<UnityArmatureComponent>().animation.lastAnimationName != AnimToPlay)
             {
-                listOfHeroesMainScreen[PlayerPrefs.GetInt("currHero")].GetComponent<UnityArmatureComponent>().animation.Play("standing_gun" + tempIndex.ToString(), -1);
-                listOfHeroesUpgradeScreen[PlayerPrefs.GetInt("currHero")].GetComponent<UnityArmatureComponent>().animation.Play("standing_gun" + tempIndex.ToString(), -1);
+                listOfHeroesMainScreen[PlayerPrefs.GetInt("currHero")].GetComponent<UnityArmatureComponent>().animation.Play("standing_gun" + bestOwnedGun.ToString(), -1);
+                listOfHeroesUpgradeScreen[PlayerPrefs.GetInt("currHero")].GetComponent<UnityArmatureComponent>().animation.Play("standing_gun" + bestOwnedGun.ToString(), -1);
             }
         }
         // The background is switched off only once its fade has reached alpha 0, so a fade-out can
