@@ -186,29 +186,29 @@ public class GameController : MonoBehaviour
             // 699; none are placed in the barricade level.
             for (int i = 0; i < 3; i++)
             {
-                GameObject o = Instantiate(Barrel, zombieObject.transform.parent);
-                o.GetComponent<MapObjectController>().objectType = 0;
-                o.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
+                GameObject barrel = Instantiate(Barrel, zombieObject.transform.parent);
+                barrel.GetComponent<MapObjectController>().objectType = 0;
+                barrel.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
 
-                objectsToSort.Add(o);
+                objectsToSort.Add(barrel);
 
-                GameObject p = Instantiate(Medkit, zombieObject.transform.parent);
-                p.GetComponent<MapObjectController>().objectType = 1;
-                p.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
+                GameObject medkit = Instantiate(Medkit, zombieObject.transform.parent);
+                medkit.GetComponent<MapObjectController>().objectType = 1;
+                medkit.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
 
-                objectsToSort.Add(p);
+                objectsToSort.Add(medkit);
 
-                GameObject c = Instantiate(Ammo, zombieObject.transform.parent);
-                c.GetComponent<MapObjectController>().objectType = 2;
-                c.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
+                GameObject ammo = Instantiate(Ammo, zombieObject.transform.parent);
+                ammo.GetComponent<MapObjectController>().objectType = 2;
+                ammo.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
 
-                objectsToSort.Add(c);
+                objectsToSort.Add(ammo);
 
-                GameObject t = Instantiate(Toilet, zombieObject.transform.parent);
-                t.GetComponent<MapObjectController>().objectType = 3;
-                t.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
+                GameObject toilet = Instantiate(Toilet, zombieObject.transform.parent);
+                toilet.GetComponent<MapObjectController>().objectType = 3;
+                toilet.transform.localPosition = new Vector3(rnd.Next((int)FarLeftBound.transform.localPosition.x, (int)FarRightBound.transform.localPosition.x), rnd.Next(150, 700));
 
-                objectsToSort.Add(t);
+                objectsToSort.Add(toilet);
             }
         }
     }
@@ -523,20 +523,20 @@ public class GameController : MonoBehaviour
                     {
                         var type = rnd.Next(zombiePrefabs.Count);
 
-                        GameObject a = Instantiate(zombiePrefabs[type], zombieObject.transform);
-                        a.GetComponent<ZombieController>().typeofZombie = type;
+                        GameObject zombie = Instantiate(zombiePrefabs[type], zombieObject.transform);
+                        zombie.GetComponent<ZombieController>().typeofZombie = type;
 
                         if (spawnpoint == 1)
                         {
-                            a.transform.position = new Vector2(UnityEngine.Random.Range(LeftConstraintsLeft.transform.position.x, LeftConstraintsRight.transform.position.x), UnityEngine.Random.Range(LeftConstraintsDown.transform.position.y, LeftConstraintsUp.transform.position.y));
+                            zombie.transform.position = new Vector2(UnityEngine.Random.Range(LeftConstraintsLeft.transform.position.x, LeftConstraintsRight.transform.position.x), UnityEngine.Random.Range(LeftConstraintsDown.transform.position.y, LeftConstraintsUp.transform.position.y));
                         }
                         else
                         {
-                            a.transform.position = new Vector2(UnityEngine.Random.Range(RightConstraintsLeft.transform.position.x, RightConstraintsRight.transform.position.x), UnityEngine.Random.Range(RightConstraintsDown.transform.position.y, RightConstraintsUp.transform.position.y));
+                            zombie.transform.position = new Vector2(UnityEngine.Random.Range(RightConstraintsLeft.transform.position.x, RightConstraintsRight.transform.position.x), UnityEngine.Random.Range(RightConstraintsDown.transform.position.y, RightConstraintsUp.transform.position.y));
                         }
 
-                        a.SetActive(true);
-                        objectsToSort.Add(a);
+                        zombie.SetActive(true);
+                        objectsToSort.Add(zombie);
 
                         counter++;
                         zombiesOnScreen++;
@@ -550,13 +550,13 @@ public class GameController : MonoBehaviour
                     // other branch's draw.
                     rnd.Next(2);
 
-                    GameObject a = Instantiate(zombiePrefabs[type], zombieObject.transform);
-                    a.GetComponent<ZombieController>().typeofZombie = type;
+                    GameObject zombie = Instantiate(zombiePrefabs[type], zombieObject.transform);
+                    zombie.GetComponent<ZombieController>().typeofZombie = type;
 
-                    a.transform.position = new Vector2(UnityEngine.Random.Range(RightConstraintsLeft.transform.position.x, RightConstraintsRight.transform.position.x), UnityEngine.Random.Range(RightConstraintsDown.transform.position.y, RightConstraintsUp.transform.position.y));
+                    zombie.transform.position = new Vector2(UnityEngine.Random.Range(RightConstraintsLeft.transform.position.x, RightConstraintsRight.transform.position.x), UnityEngine.Random.Range(RightConstraintsDown.transform.position.y, RightConstraintsUp.transform.position.y));
 
-                    a.SetActive(true);
-                    objectsToSort.Add(a);
+                    zombie.SetActive(true);
+                    objectsToSort.Add(zombie);
 
                     counter++;
                     zombiesOnScreen++;

@@ -440,7 +440,7 @@ public class PlayerAnimationControl : MonoBehaviour
             // from 0.22 s by 0.02 per shot down to a floor near 0.08 s.
             if (currGun == 2 || currGun == 4)
             {
-                int temp = 0;
+                int shotsFired = 0;
                 armatureComponent.animation.Reset();
                 armatureComponent.animation.Play(animName, -1);
                 float shootingRate = 0.22f;
@@ -464,7 +464,7 @@ public class PlayerAnimationControl : MonoBehaviour
                             yield return new WaitForSeconds(0.1f);
                             // Screen shake only starts when none is running, at every third or
                             // fourth shot.
-                            if (temp % 3 == 0 && control.screnShakeCor == null)
+                            if (shotsFired % 3 == 0 && control.screnShakeCor == null)
                             {
                                 control.screnShakeCor = StartCoroutine(control.ScrenShake());
                             }
@@ -478,13 +478,13 @@ public class PlayerAnimationControl : MonoBehaviour
                             {
                                 shootingRate -= 0.02f;
                             }
-                            if (temp % 4 == 0 && control.screnShakeCor == null)
+                            if (shotsFired % 4 == 0 && control.screnShakeCor == null)
                             {
                                 control.screnShakeCor = StartCoroutine(control.ScrenShake());
                             }
                             break;
                     }
-                    temp++;
+                    shotsFired++;
                 }
 
                 if (PlayerPrefs.GetInt("gun" + (currGun + 1) + "ammo") <= 0)

@@ -219,9 +219,9 @@ public class PlayerShooting : MonoBehaviour
         }
 
         // Registers each pellet tracer with the GameController's objectsToSort list.
-        foreach (LineRenderer i in shotgunRenderers)
+        foreach (LineRenderer pelletRenderer in shotgunRenderers)
         {
-            control.objectsToSort.Add(i.gameObject);
+            control.objectsToSort.Add(pelletRenderer.gameObject);
         }
     }
 
@@ -346,7 +346,7 @@ public class PlayerShooting : MonoBehaviour
         {
             // Pellet heights start 2 below the reference and rise by 0.5 each: -2, -1.5 and so on
             // up to 1.5 for the eighth pellet.
-            Vector2 tempy = new Vector2(0, -2);
+            Vector2 pelletOffset = new Vector2(0, -2);
             Vector3 startPos = new Vector3(transform.position.x, referencePos.position.y + 0.3f, 0);
             control.audiomanager.Play(control.audiomanager.shotgun);
 
@@ -356,12 +356,12 @@ public class PlayerShooting : MonoBehaviour
             // Uses shotgunRenderers[0] to [7], so that list needs at least eight entries.
             for (int i = 0; i < 8; i++)
             {
-                endpos.y = referencePos.position.y + 0.3f + tempy.y;
+                endpos.y = referencePos.position.y + 0.3f + pelletOffset.y;
                 // The direction is endpos minus startPos: the range ahead on x, the pellet's
                 // height on y.
                 RaycastHit2D[] hitinfo = Physics2D.RaycastAll(rayPos, endpos - startPos, guns[indexOfGun].GetRange(), zombieMask);
-                StartCoroutine(ShootShotgun(facingRight, guns[indexOfGun].GetRange(), guns[indexOfGun].GetDamage(), hitinfo, dir, tempy.y, shotgunRenderers[i]));
-                tempy.y += 0.5f;
+                StartCoroutine(ShootShotgun(facingRight, guns[indexOfGun].GetRange(), guns[indexOfGun].GetDamage(), hitinfo, dir, pelletOffset.y, shotgunRenderers[i]));
+                pelletOffset.y += 0.5f;
             }
         }
     }
@@ -491,16 +491,16 @@ public class PlayerShooting : MonoBehaviour
             {
                 // Next(0, 4) returns 0 to 3; 1, 2 and 3 pick a matching sound, and 0 falls to the
                 // fourth.
-                int temp = rnd.Next(0, 4);
-                if (temp == 1)
+                int axeSound = rnd.Next(0, 4);
+                if (axeSound == 1)
                 {
                     control.audiomanager.Play(control.audiomanager.axe1);
                 }
-                else if (temp == 2)
+                else if (axeSound == 2)
                 {
                     control.audiomanager.Play(control.audiomanager.axe2);
                 }
-                else if (temp == 3)
+                else if (axeSound == 3)
                 {
                     control.audiomanager.Play(control.audiomanager.axe3);
                 }
@@ -559,16 +559,16 @@ public class PlayerShooting : MonoBehaviour
                 count = 0;
                 if (zombieHit)
                 {
-                    int tempy = rnd.Next(0, 4);
-                    if (tempy == 1)
+                    int gruntSound = rnd.Next(0, 4);
+                    if (gruntSound == 1)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt1);
                     }
-                    else if (tempy == 2)
+                    else if (gruntSound == 2)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt2);
                     }
-                    else if (tempy == 3)
+                    else if (gruntSound == 3)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt3);
                     }
@@ -668,16 +668,16 @@ public class PlayerShooting : MonoBehaviour
                 count = 0;
                 if (zombieHit)
                 {
-                    int tempy = rnd.Next(0, 4);
-                    if (tempy == 1)
+                    int gruntSound = rnd.Next(0, 4);
+                    if (gruntSound == 1)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt1);
                     }
-                    else if (tempy == 2)
+                    else if (gruntSound == 2)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt2);
                     }
-                    else if (tempy == 3)
+                    else if (gruntSound == 3)
                     {
                         control.audiomanager.Play(control.audiomanager.zombieGrunt3);
                     }

@@ -295,7 +295,7 @@ public class ZombieController : MonoBehaviour, ObjectSort
     {
         yield return new WaitForSeconds(5);
         // This value is overwritten before first use inside the loop.
-        int a = rnd.Next(0, 6);
+        int attackRoll = rnd.Next(0, 6);
         while (dead == false && control.gameEnded==false && control.player.GetComponent<PlayerMovement>().health>0)
         {
             if (control.gamePaused)
@@ -304,10 +304,11 @@ public class ZombieController : MonoBehaviour, ObjectSort
             }
             else
             {
-                // a is 0 or 1. rnd.Next(a) is always 0 for both, so the charge runs whenever it is
-                // off cooldown, and the leap only when a is 1 and the charge is on cooldown.
-                a = rnd.Next(0, 2);
-                if (rnd.Next(a) == 0 && !attackOneOnCooldown)
+                // attackRoll is 0 or 1. rnd.Next(attackRoll) is always 0 for both, so the charge
+                // runs whenever it is off cooldown, and the leap only when attackRoll is 1 and the
+                // charge is on cooldown.
+                attackRoll = rnd.Next(0, 2);
+                if (rnd.Next(attackRoll) == 0 && !attackOneOnCooldown)
                 {
 
                     bossEffect.transform.position = transform.position;
@@ -369,7 +370,7 @@ public class ZombieController : MonoBehaviour, ObjectSort
                     StartCoroutine(coolDownForAttack(1));
 
                 }
-                else if (a == 1 && !attackTwoOnCooldown)
+                else if (attackRoll == 1 && !attackTwoOnCooldown)
                 {
                     bossMechanic = true;
                     // The leap is only tried when the player is within 14 units; otherwise the
@@ -496,16 +497,16 @@ public class ZombieController : MonoBehaviour, ObjectSort
             && transform.position.y - player.transform.position.y > -0.5f && gotShot == false && dead == false && !control.gamePaused && !control.gameEnded)
         {
 
-            int a = rnd.Next(0, 4);
-            if (a == 1)
+            int hurtSound = rnd.Next(0, 4);
+            if (hurtSound == 1)
             {
                 control.audiomanager.Play(control.audiomanager.playerHurt1);
             }
-            else if (a == 2)
+            else if (hurtSound == 2)
             {
                 control.audiomanager.Play(control.audiomanager.playerHurt2);
             }
-            else if (a == 3)
+            else if (hurtSound == 3)
             {
                 control.audiomanager.Play(control.audiomanager.playerHurt3);
             }
@@ -697,7 +698,7 @@ public class ZombieController : MonoBehaviour, ObjectSort
                     }
 
                     control.zombiesOnScreen--;
-                    GameObject coin2;
+                    GameObject drop;
                     int coinsSpawned = 0;
                     int coinsToSpawn = rnd.Next(0, 4);
                     int xOffset = rnd.Next(-2, 1);
@@ -706,19 +707,19 @@ public class ZombieController : MonoBehaviour, ObjectSort
                     // with each check; one more coin is always dropped after the loop.
                     for (int i = 0; i < rnd.Next(0, 4); i++)
                     {
-                        coin2 = Instantiate(coin, gameObject.transform.parent);
-                        coin2.transform.position = gameObject.transform.position;
-                        coin2.transform.DOScale(1, 0);
-                        coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                        drop = Instantiate(coin, gameObject.transform.parent);
+                        drop.transform.position = gameObject.transform.position;
+                        drop.transform.DOScale(1, 0);
+                        drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
                         xOffset = rnd.Next(-2, 1);
                         yOffset = rnd.Next(-2, 1);
                         coinsSpawned++;
                     }
 
-                    coin2 = Instantiate(coin, gameObject.transform.parent);
-                    coin2.transform.position = gameObject.transform.position;
-                    coin2.transform.DOScale(1, 0);
-                    coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                    drop = Instantiate(coin, gameObject.transform.parent);
+                    drop.transform.position = gameObject.transform.position;
+                    drop.transform.DOScale(1, 0);
+                    drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
                     xOffset = rnd.Next(-2, 1);
                     yOffset = rnd.Next(-2, 1);
 
@@ -728,16 +729,16 @@ public class ZombieController : MonoBehaviour, ObjectSort
                     // once, so the total may overshoot.
                     while (coinsSpawned < coinsToSpawn)
                     {
-                        int rnd2 = rnd.Next(5);
-                        if (rnd2 == 1 || rnd2 == 2 || rnd2 == 3)
+                        int dropRoll = rnd.Next(5);
+                        if (dropRoll == 1 || dropRoll == 2 || dropRoll == 3)
                         {
                             // Ammo drops only for guns whose PlayerPrefs flag is 1.
                             if (PlayerPrefs.GetInt("gun1") == 1 && rnd.Next(0, 2) == 1)
                             {
-                                coin2 = Instantiate(gun1ammo, gameObject.transform.parent);
-                                coin2.transform.position = gameObject.transform.position;
-                                coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                                coin2.transform.DOScale(1, 0);
+                                drop = Instantiate(gun1ammo, gameObject.transform.parent);
+                                drop.transform.position = gameObject.transform.position;
+                                drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                                drop.transform.DOScale(1, 0);
                                 xOffset = rnd.Next(-2, 1);
                                 yOffset = rnd.Next(-2, 1);
                                 coinsSpawned++;
@@ -745,51 +746,51 @@ public class ZombieController : MonoBehaviour, ObjectSort
                             if (PlayerPrefs.GetInt("gun2") == 1 && rnd.Next(0, 3) == 2)
                             {
 
-                                coin2 = Instantiate(gun2ammo, gameObject.transform.parent);
-                                coin2.transform.position = gameObject.transform.position;
-                                coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                                coin2.transform.DOScale(1, 0);
+                                drop = Instantiate(gun2ammo, gameObject.transform.parent);
+                                drop.transform.position = gameObject.transform.position;
+                                drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                                drop.transform.DOScale(1, 0);
                                 xOffset = rnd.Next(-2, 1);
                                 yOffset = rnd.Next(-2, 1);
                                 coinsSpawned++;
                             }
                             if (PlayerPrefs.GetInt("gun3") == 1 && rnd.Next(0, 3) == 2)
                             {
-                                coin2 = Instantiate(gun3ammo, gameObject.transform.parent);
-                                coin2.transform.position = gameObject.transform.position;
-                                coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                                coin2.transform.DOScale(1, 0);
+                                drop = Instantiate(gun3ammo, gameObject.transform.parent);
+                                drop.transform.position = gameObject.transform.position;
+                                drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                                drop.transform.DOScale(1, 0);
                                 xOffset = rnd.Next(-2, 1);
                                 yOffset = rnd.Next(-2, 1);
                                 coinsSpawned++;
                             }
                             if (PlayerPrefs.GetInt("gun4") == 1 && rnd.Next(0, 3) == 2)
                             {
-                                coin2 = Instantiate(gun4ammo, gameObject.transform.parent);
-                                coin2.transform.position = gameObject.transform.position;
-                                coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                                coin2.transform.DOScale(1, 0);
+                                drop = Instantiate(gun4ammo, gameObject.transform.parent);
+                                drop.transform.position = gameObject.transform.position;
+                                drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                                drop.transform.DOScale(1, 0);
                                 xOffset = rnd.Next(-2, 1);
                                 yOffset = rnd.Next(-2, 1);
                                 coinsSpawned++;
                             }
                             if (PlayerPrefs.GetInt("gun5") == 1 && rnd.Next(0, 3) == 2)
                             {
-                                coin2 = Instantiate(gun5ammo, gameObject.transform.parent);
-                                coin2.transform.position = gameObject.transform.position;
-                                coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                                coin2.transform.DOScale(1, 0);
+                                drop = Instantiate(gun5ammo, gameObject.transform.parent);
+                                drop.transform.position = gameObject.transform.position;
+                                drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                                drop.transform.DOScale(1, 0);
                                 xOffset = rnd.Next(-2, 1);
                                 yOffset = rnd.Next(-2, 1);
                                 coinsSpawned++;
                             }
                         }
-                        else if (rnd2 == 4)
+                        else if (dropRoll == 4)
                         {
-                            coin2 = Instantiate(medkit, gameObject.transform.parent);
-                            coin2.transform.position = gameObject.transform.position;
-                            coin2.transform.DOMove(coin2.transform.position + new Vector3(xOffset, yOffset), 0.5f);
-                            coin2.transform.DOScale(1, 0);
+                            drop = Instantiate(medkit, gameObject.transform.parent);
+                            drop.transform.position = gameObject.transform.position;
+                            drop.transform.DOMove(drop.transform.position + new Vector3(xOffset, yOffset), 0.5f);
+                            drop.transform.DOScale(1, 0);
                             xOffset = rnd.Next(-2, 1);
                             yOffset = rnd.Next(-2, 1);
                             coinsSpawned++;
